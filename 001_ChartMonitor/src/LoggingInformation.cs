@@ -256,7 +256,7 @@ namespace ChartMonitor
 			// unknown value means EQ.
 			ret.TriggerCmpType = 
 					  (val.ToUpper() == "EQ" || val.ToUpper() == "0" || val.ToUpper() == "=" || val == "＝" ) ? CmpType.EQ
-					: (val.ToUpper() == "NE" || val.ToUpper() == "<>" || val.ToUpper() == "!="|| val == "＜＞" || val == "！＞" || val.ToUpper() == "1") ? CmpType.NE
+					: (val.ToUpper() == "NE" || val.ToUpper() == "<>" || val.ToUpper() == "!="|| val == "＜＞" || val == "！＝" || val.ToUpper() == "1") ? CmpType.NE
 					: (val.ToUpper() == "LT" || val.ToUpper() == "2" || val.ToUpper() == "<" || val == "＜") ? CmpType.LT
 					: (val.ToUpper() == "LE" || val == "<=" || val == "＜＝" || val.ToUpper() == "3" || val == "≦") ? CmpType.LE
 					: (val.ToUpper() == "GT" || val.ToUpper() == "4" || val.ToUpper() == ">" || val == "＞") ? CmpType.GT

@@ -969,7 +969,7 @@ namespace ChartMonitor {
 							break;
             case DeviceInformation.DatType.BCD16:
               Int16 bcd16val = 0;
-              if(!DataConvert.BIN2BCD(RetData0, ref bcd16val)) {
+              if(!DataConvert.BCD2BIN(RetData0, ref bcd16val)) {
                 bcd16val = 0;
               }
               sb.Append(","+bcd16val.ToString());
@@ -989,7 +989,7 @@ namespace ChartMonitor {
 							break;
             case DeviceInformation.DatType.BCD32:
               Int32 bcd32val = 0;
-              if(!DataConvert.BIN2BCD(DataConvert.Word2DoubleWord(RetData0, RetData1), ref bcd32val)) {
+              if(!DataConvert.BCD2BIN(DataConvert.Word2DoubleWord(RetData0, RetData1), ref bcd32val)) {
                 bcd32val = 0;
               }
               sb.Append(","+bcd32val.ToString());
@@ -1246,10 +1246,10 @@ namespace ChartMonitor {
         dElapsed = Math.Floor(_Logging.X[SelectedRecIndex]);
       }
       else if(_DevInfo.Interval % 100 == 0) {
-        dElapsed = Math.Floor(_Logging.X[SelectedRecIndex] * 100) / 100;
+        dElapsed = Math.Floor(_Logging.X[SelectedRecIndex] * 10) / 10;
       }
       else if(_DevInfo.Interval % 10 == 0) {
-        dElapsed = Math.Floor(_Logging.X[SelectedRecIndex] * 10) / 10;
+        dElapsed = Math.Floor(_Logging.X[SelectedRecIndex] * 100) / 100;
       }
       else {
         dElapsed = _Logging.X[SelectedRecIndex];
@@ -1390,18 +1390,18 @@ namespace ChartMonitor {
       rc.Height = g.VisibleClipBounds.Height - _GrpInfo.AxisRC.Y - _GrpInfo.AxisRC.Height;
 
       String ScaleNum;
-      // Time covered by one division, used for the time labels.
-      double spc = _DevInfo.Interval * _GrpInfo.XAxis;
+      // Time covered by one division in ms, used for the time labels.
+      double spc = 1000 * _GrpInfo.XAxis;
       double dElapsed;
 
       if(_DevInfo.Interval % 1000 == 0) {
         dElapsed = Math.Floor(_Logging.X[scrRec.Value]);
       }
       else if(_DevInfo.Interval % 100 == 0) {
-        dElapsed = Math.Floor(_Logging.X[scrRec.Value] * 100) / 100;
+        dElapsed = Math.Floor(_Logging.X[scrRec.Value] * 10) / 10;
       }
       else if(_DevInfo.Interval % 10 == 0) {
-        dElapsed = Math.Floor(_Logging.X[scrRec.Value] * 10) / 10;
+        dElapsed = Math.Floor(_Logging.X[scrRec.Value] * 100) / 100;
       }
       else {
         dElapsed = _Logging.X[scrRec.Value];
@@ -1409,7 +1409,7 @@ namespace ChartMonitor {
 
       // Eleven labels, one per grid line. Only the first and the last get the "s" unit.
       for(Int32 i=0; i<=GRP_X_SCALE_NUM; i++) {
-        ScaleNum = ((dElapsed * _DevInfo.Interval + (spc * i))/1000).ToString();
+        ScaleNum = ((dElapsed * 1000 + (spc * i))/1000).ToString();
         if(i==0 || i==GRP_X_SCALE_NUM) {
           ScaleNum += "s";
         }
@@ -1487,7 +1487,7 @@ namespace ChartMonitor {
         Status = new LoggingStatus();
         Status.Reset(_DevInfo.Items.Count);
 
-        for(Int32 i=2; i<lines.Length-1; i++) {
+        for(Int32 i=2; i<lines.Length; i++) {
           columns = lines[i].Split(',');
           if(columns.Length != _DevInfo.Items.Count + 1) { return false; }
 
