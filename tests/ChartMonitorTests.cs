@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using ChartMonitor;
 using PLCLib;
+using PlcStandIn;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -104,5 +105,115 @@ public class ChartMonitorTests
             Field<TextBox>(frm, "txtPort").Text = "";
             Assert.False((bool)Call(frm, "IsInputOk"));
         }
+    }
+
+    /// <summary>
+    /// Runs body with setting.ini pointing line 0 at port and, when given, another devinfo.ini;
+    /// the shipped files are put back afterwards.
+    /// </summary>
+    private static void WithSettings(int port, string devinfo, Action<string> body)
+    {
+        string dir = Application.StartupPath;
+        string setting = Path.Combine(dir, "setting.ini"), dev = Path.Combine(dir, "devinfo.ini"), log = Path.Combine(dir, "LogData");
+        string oldSetting = File.ReadAllText(setting), oldDev = File.ReadAllText(dev);
+        try
+        {
+            File.WriteAllText(setting, oldSetting.Replace("Port=5000", "Port=" + port));
+            if (devinfo != null) File.WriteAllText(dev, devinfo);
+            if (Directory.Exists(log)) Directory.Delete(log, true);
+            body(log);
+        }
+        finally
+        {
+            File.WriteAllText(setting, oldSetting);
+            File.WriteAllText(dev, oldDev);
+        }
+    }
+
+    private static void Pump(int ms, Func<bool> until)
+    {
+        var sw = System.Diagnostics.Stopwatch.StartNew();
+        while (sw.ElapsedMilliseconds < ms && !until())
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(20);
+        }
+    }
+
+    private static string[] Rows(string log)
+    {
+        if (!Directory.Exists(log)) return new string[0];
+        string[] files = Directory.GetFiles(log, "*.csv");
+        return files.Length == 0 ? new string[0] : File.ReadAllLines(files[0]);
+    }
+
+    [Fact]
+    public void MonitoringLogsTheStandInsValues()
+    {
+        using (var s = new Mc3EStandIn().Start(0))
+        {
+            s.Memory.SetWord("D", 100, 1234);
+            s.Memory.SetWord("M", 0, 1);
+            s.Memory.SetWord("D", 101, 0x1234);
+            s.Memory.SetWord("D", 102, 0x1170);
+            s.Memory.SetWord("D", 103, 1);
+            WithSettings(s.Port, null, log =>
+            {
+                using (var frm = new frmMain())
+                {
+                    frm.Show();
+                    Field<ToolStripMenuItem>(frm, "mnuEdit1").PerformClick();
+                    Pump(5000, () => Rows(log).Length >= 4);
+                    Field<ToolStripMenuItem>(frm, "mnuEdit2").PerformClick();
+                    Assert.False(Field<bool>(Field<object>(frm, "_Logging"), "fRun"));
+                    string[] rows = Rows(log);
+                    Assert.True(rows.Length >= 4);
+                    Assert.Equal("Interval,1000", rows[0]);
+                    Assert.Equal("Time,D00100,M00000,D00101,D00102", rows[1]);
+                    Assert.EndsWith(",1234,1,1234,70000", rows[3]);
+                    frm.Close();
+                }
+            });
+        }
+    }
+
+    [Fact]
+    public void TriggerGatesRowsAndAFailedOpenLeavesNoRun()
+    {
+        const string devinfo = "[Common]\r\nUseTrigger=1\r\nTrigType=BIT\r\nTrigDevice=M1\r\nTrigValue=1\r\nInterval=250\r\nDataCount=1\r\n[Data0]\r\nDataType=INT16\r\nDevice=D100\r\n";
+        using (var s = new Mc3EStandIn().Start(0))
+        {
+            s.Memory.SetWord("D", 100, 42);
+            WithSettings(s.Port, devinfo, log =>
+            {
+                using (var frm = new frmMain())
+                {
+                    frm.Show();
+                    Field<ToolStripMenuItem>(frm, "mnuEdit1").PerformClick();
+                    Pump(1000, () => false);
+                    Assert.Empty(Rows(log));
+                    s.Memory.SetWord("M", 1, 1);
+                    Pump(3000, () => Rows(log).Length >= 3);
+                    Field<ToolStripMenuItem>(frm, "mnuEdit2").PerformClick();
+                    Assert.Equal(new[] { "Interval,250", "Time,D00100" }, new[] { Rows(log)[0], Rows(log)[1] });
+                    Assert.EndsWith(",42", Rows(log)[2]);
+                    frm.Close();
+                }
+            });
+        }
+        // The stand-in is gone, so opening the line fails.
+        int closedPort;
+        using (var s = new Mc3EStandIn().Start(0)) closedPort = s.Port;
+        WithSettings(closedPort, null, log =>
+        {
+            using (var frm = new frmMain())
+            {
+                frm.Show();
+                Field<ToolStripMenuItem>(frm, "mnuEdit1").PerformClick();
+                Assert.False(Field<bool>(Field<object>(frm, "_Logging"), "fRun"));
+                Assert.Contains("0x", Field<ToolStripStatusLabel>(frm, "stsError").Text);
+                frm.Close();
+            }
+        });
     }
 }

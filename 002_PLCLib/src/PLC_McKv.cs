@@ -2074,9 +2074,9 @@ namespace PLCLib
                     ret.fWordOK = true;
                     break;
             }
-            // These three types take hexadecimal numbers in text frames. The name parser's hex
-            // rule is narrower, covering only B and W.
-            if (typ == DEV_B || typ == DEV_ZF || typ == DEV_W)
+            // These types take hexadecimal numbers in text frames: R goes on the wire as X, and
+            // ZF as ZR.
+            if (typ == DEV_R || typ == DEV_B || typ == DEV_ZF || typ == DEV_W)
             {
                 ret.fHex = true;
             }

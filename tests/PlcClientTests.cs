@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using PLCLib;
+using PlcStandIn;
+using Xunit;
+
+public class PlcClientTests
+{
+    /// <summary>
+    /// A client of the given protocol opened on a stand-in, with the word device, the bit device's
+    /// word and one of its points, and the point's mask in that word.
+    /// </summary>
+    internal static PLCComm Open(StandIn s, PLCComm.VenderNames vender, PLCComm.ProtocolNames protocol, bool ascii, bool udp)
+    {
+        var prm = new CommParameter { Vender = vender, Protocol = protocol, IPAddress = "127.0.0.1", PortNumber = s.Port, IsAscii = ascii, IsUDP = udp, Timeout = 2000 };
+        PLCComm plc = prm.CreatePLCObject();
+        Assert.Equal(PLCComm.RET_OK, plc.Open());
+        return plc;
+    }
+
+    /// <summary>
+    /// Block write and read back, SetBit/ResetBit/InverseBit seen in a word read, random write
+    /// and random read.
+    /// </summary>
+    internal static void RunJobs(PLCComm plc, string word, string bitWord, string bit, int mask, string word2)
+    {
+        short[] data = { 1234, -2, 0x5678 };
+        Assert.Equal(0, plc.WriteDeviceBlock(word, 3, ref data));
+        var back = new short[3];
+        Assert.Equal(0, plc.ReadDeviceBlock(word, 3, ref back));
+        Assert.Equal(data, back);
+
+        var w = new short[1];
+        Assert.Equal(0, plc.SetBit(bit));
+        Assert.Equal(0, plc.ReadDeviceBlock(bitWord, 1, ref w));
+        Assert.Equal(mask, w[0] & 0xFFFF);
+        Assert.Equal(0, plc.InverseBit(bit));
+        Assert.Equal(0, plc.ReadDeviceBlock(bitWord, 1, ref w));
+        Assert.Equal(0, w[0]);
+        Assert.Equal(0, plc.InverseBit(bit));
+        Assert.Equal(0, plc.ResetBit(bit));
+        Assert.Equal(0, plc.ReadDeviceBlock(bitWord, 1, ref w));
+        Assert.Equal(0, w[0]);
+
+        short[] rdata = { 77, 0x0F0F };
+        Assert.Equal(0, plc.WriteDeviceRandom(new[] { word2, bitWord }, 2, ref rdata));
+        var rback = new short[3];
+        Assert.Equal(0, plc.ReadDeviceRandom(new[] { bitWord, word, word2 }, 3, ref rback));
+        Assert.Equal(new short[] { 0x0F0F, 1234, 77 }, rback);
+    }
+
+    [Theory]
+    [InlineData(PLCComm.VenderNames.MITSUBISHI, PLCComm.ProtocolNames.MC3E, false, false)]
+    [InlineData(PLCComm.VenderNames.MITSUBISHI, PLCComm.ProtocolNames.MC3E, true, false)]
+    [InlineData(PLCComm.VenderNames.MITSUBISHI, PLCComm.ProtocolNames.MC3E, false, true)]
+    [InlineData(PLCComm.VenderNames.MITSUBISHI, PLCComm.ProtocolNames.SLMP, false, false)]
+    [InlineData(PLCComm.VenderNames.MITSUBISHI, PLCComm.ProtocolNames.SLMP, true, false)]
+    [InlineData(PLCComm.VenderNames.MITSUBISHI, PLCComm.ProtocolNames.SLMP, false, true)]
+    public void MitsubishiClientsWorkThroughTheStandIn(PLCComm.VenderNames vender, PLCComm.ProtocolNames protocol, bool ascii, bool udp)
+    {
+        using (var s = new Mc3EStandIn().Start(0))
+        {
+            PLCComm plc = Open(s, vender, protocol, ascii, udp);
+            RunJobs(plc, "D100", "M16", "M19", 0x8, "D200");
+            // X is numbered in hex in ASCII frames.
+            Assert.Equal(0, plc.SetBit("X1A"));
+            var w = new short[1];
+            Assert.Equal(0, plc.ReadDeviceBlock("X10", 1, ref w));
+            Assert.Equal(1 << 10, w[0]);
+            plc.Close();
+        }
+    }
+
+    [Theory]
+    [InlineData(false, false)]
+    [InlineData(true, false)]
+    [InlineData(false, true)]
+    public void KeyenceMcClientWorksThroughTheStandIn(bool ascii, bool udp)
+    {
+        using (var s = new Mc3EStandIn().Start(0))
+        {
+            PLCComm plc = Open(s, PLCComm.VenderNames.KEYENCE, PLCComm.ProtocolNames.MC3E, ascii, udp);
+            RunJobs(plc, "DM100", "R1000", "R1015", 0x8000, "DM200");
+            plc.Close();
+            // R relays are X on the wire: channel 10 bit 15 is X175 (0xAF), the same in both modes.
+            Assert.Equal(0, s.Memory.GetWord("X", 175));
+            plc.Open();
+            Assert.Equal(0, plc.SetBit("R1015"));
+            plc.Close();
+            Assert.Equal(1, s.Memory.GetWord("X", 175));
+        }
+    }
+
+    [Fact]
+    public void ErrorPathsAndFrameLog()
+    {
+        var plc = new CommParameter { IPAddress = "127.0.0.1", Timeout = 500 }.CreatePLCObject();
+        var data = new short[1];
+        Assert.Equal(PLCComm.RET_NOT_OPENED, plc.ReadDeviceBlock("D0", 1, ref data));
+        using (var s = new Mc3EStandIn().Start(0))
+        {
+            plc.PortNumber = s.Port;
+            string log = Path.GetTempFileName();
+            plc.IsLogging = true;
+            plc.LogPath = log;
+            Assert.Equal(0, plc.Open());
+            Assert.Equal(PLCComm.RET_INVALID_ARGUMENT, plc.ReadDeviceBlock("QQ0", 1, ref data));
+            Assert.Equal(0, plc.ReadDeviceBlock("D0", 1, ref data));
+            plc.Close();
+            string[] lines = File.ReadAllLines(log);
+            Assert.Equal(2, lines.Length);
+            Assert.Contains("SEND 50 00", lines[0]);
+            Assert.Contains("RECV D0 00", lines[1]);
+            File.Delete(log);
+        }
+        // Nothing listens on the stand-in's port once it is stopped.
+        Assert.NotEqual(0, plc.Open());
+    }
+}
