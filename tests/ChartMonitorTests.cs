@@ -111,14 +111,14 @@ public class ChartMonitorTests
     /// Runs body with setting.ini pointing line 0 at port and, when given, another devinfo.ini;
     /// the shipped files are put back afterwards.
     /// </summary>
-    private static void WithSettings(int port, string devinfo, Action<string> body)
+    internal static void WithSettings(int port, string devinfo, Action<string> body, int vender = 0, int protocol = 0, int ascii = 0)
     {
         string dir = Application.StartupPath;
         string setting = Path.Combine(dir, "setting.ini"), dev = Path.Combine(dir, "devinfo.ini"), log = Path.Combine(dir, "LogData");
         string oldSetting = File.ReadAllText(setting), oldDev = File.ReadAllText(dev);
         try
         {
-            File.WriteAllText(setting, oldSetting.Replace("Port=5000", "Port=" + port));
+            File.WriteAllText(setting, oldSetting.Replace("Port=5000", "Port=" + port).Replace("Vender=0", "Vender=" + vender).Replace("Protocol=0", "Protocol=" + protocol).Replace("Ascii=0", "Ascii=" + ascii));
             if (devinfo != null) File.WriteAllText(dev, devinfo);
             if (Directory.Exists(log)) Directory.Delete(log, true);
             body(log);
@@ -147,6 +147,29 @@ public class ChartMonitorTests
         return files.Length == 0 ? new string[0] : File.ReadAllLines(files[0]);
     }
 
+    /// <summary>
+    /// Starts a run through the menu on line 0 of the given vendor, waits for three records, stops
+    /// it and returns the CSV lines.
+    /// </summary>
+    internal static string[] Monitor(StandIn s, string devinfo, int vender = 0, int protocol = 0, int ascii = 0)
+    {
+        string[] rows = null;
+        WithSettings(s.Port, devinfo, log =>
+        {
+            using (var frm = new frmMain())
+            {
+                frm.Show();
+                Field<ToolStripMenuItem>(frm, "mnuEdit1").PerformClick();
+                Pump(5000, () => Rows(log).Length >= 5);
+                Field<ToolStripMenuItem>(frm, "mnuEdit2").PerformClick();
+                Assert.False(Field<bool>(Field<object>(frm, "_Logging"), "fRun"));
+                rows = Rows(log);
+                frm.Close();
+            }
+        }, vender, protocol, ascii);
+        return rows;
+    }
+
     [Fact]
     public void MonitoringLogsTheStandInsValues()
     {
@@ -157,23 +180,24 @@ public class ChartMonitorTests
             s.Memory.SetWord("D", 101, 0x1234);
             s.Memory.SetWord("D", 102, 0x1170);
             s.Memory.SetWord("D", 103, 1);
-            WithSettings(s.Port, null, log =>
-            {
-                using (var frm = new frmMain())
-                {
-                    frm.Show();
-                    Field<ToolStripMenuItem>(frm, "mnuEdit1").PerformClick();
-                    Pump(5000, () => Rows(log).Length >= 4);
-                    Field<ToolStripMenuItem>(frm, "mnuEdit2").PerformClick();
-                    Assert.False(Field<bool>(Field<object>(frm, "_Logging"), "fRun"));
-                    string[] rows = Rows(log);
-                    Assert.True(rows.Length >= 4);
-                    Assert.Equal("Interval,1000", rows[0]);
-                    Assert.Equal("Time,D00100,M00000,D00101,D00102", rows[1]);
-                    Assert.EndsWith(",1234,1,1234,70000", rows[3]);
-                    frm.Close();
-                }
-            });
+            string[] rows = Monitor(s, null);
+            Assert.True(rows.Length >= 5);
+            Assert.Equal("Interval,1000", rows[0]);
+            Assert.Equal("Time,D00100,M00000,D00101,D00102", rows[1]);
+            Assert.EndsWith(",1234,1,1234,70000", rows[4]);
+        }
+    }
+
+    [Fact]
+    public void OmronLineLogsAWordAndABit()
+    {
+        using (var s = new FinsStandIn().Start(0))
+        {
+            s.Memory.SetWord("D", 100, 321);
+            s.Memory.SetWord("W", 10, 0x0008);
+            string[] rows = Monitor(s, "[Common]\r\nInterval=250\r\nDataCount=2\r\n[Data0]\r\nDataType=INT16\r\nDevice=D100\r\n[Data1]\r\nDataType=BIT\r\nDevice=W10.03\r\n", 1);
+            Assert.Equal("Time,D00100,W010.03", rows[1]);
+            Assert.EndsWith(",321,1", rows[4]);
         }
     }
 

@@ -117,3 +117,26 @@ public class PlcClientTests
         Assert.NotEqual(0, plc.Open());
     }
 }
+
+public class FinsClientTests
+{
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void FinsClientWorksThroughTheStandIn(bool udp)
+    {
+        using (var s = new FinsStandIn().Start(0))
+        {
+            PLCComm plc = PlcClientTests.Open(s, PLCComm.VenderNames.OMRON, PLCComm.ProtocolNames.FINS, false, udp);
+            PlcClientTests.RunJobs(plc, "D100", "W10", "W10.03", 0x8, "D200");
+            plc.Close();
+        }
+    }
+
+    [Fact]
+    public void FinsRefusesAscii()
+    {
+        var plc = new CommParameter { Vender = PLCComm.VenderNames.OMRON, Protocol = PLCComm.ProtocolNames.FINS, IPAddress = "127.0.0.1", IsAscii = true }.CreatePLCObject();
+        Assert.Equal(PLCComm.RET_PARAMETER_ERROR, plc.Open());
+    }
+}

@@ -1482,8 +1482,12 @@ namespace PLCLib
             {
                 return "";
             }
-            // Passing -1 as the bit makes RemakeDevice use its bit branch with -1, so a bit
-            // address becomes the bit before it and does not drop its bit.
+            // A bit address gives the word that holds it: each bit type has its word type
+            // 100 above it (DEV_WORD_x = DEV_BIT_x + 100).
+            if (devTyp < DEV_WORD_IO)
+            {
+                devTyp += DEV_WORD_IO;
+            }
             work = -1;
             return RemakeDevice(devTyp, devNum, work, 0);
         }

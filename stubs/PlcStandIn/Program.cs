@@ -6,7 +6,7 @@ namespace PlcStandIn
     public static class Program
     {
         /// <summary>
-        /// PlcStandIn [mc] [port]
+        /// PlcStandIn [mc|fins] [port]
         /// </summary>
         public static int Main(string[] args)
         {
@@ -16,8 +16,9 @@ namespace PlcStandIn
             switch (proto)
             {
                 case "mc": s = new Mc3EStandIn(); port = 5000; break;
+                case "fins": s = new FinsStandIn(); port = 9600; break;
                 default:
-                    Console.Error.WriteLine("usage: PlcStandIn [mc] [port]");
+                    Console.Error.WriteLine("usage: PlcStandIn [mc|fins] [port]");
                     return 1;
             }
             if (args.Length > 1) port = int.Parse(args[1]);
