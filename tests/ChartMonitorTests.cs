@@ -202,6 +202,20 @@ public class ChartMonitorTests
     }
 
     [Fact]
+    public void KeyenceHostLinkLineLogsWordsAndARelay()
+    {
+        using (var s = new HostLinkStandIn().Start(0))
+        {
+            s.Memory.SetWord("DM", 100, 555);
+            s.Memory.SetWord("R", 10 * 16 + 15, 1);
+            s.Memory.SetWord("CTHC", 1, 77);
+            string[] rows = Monitor(s, "[Common]\r\nInterval=250\r\nDataCount=3\r\n[Data0]\r\nDataType=INT16\r\nDevice=DM100\r\n[Data1]\r\nDataType=BIT\r\nDevice=R1015\r\n[Data2]\r\nDataType=INT16\r\nDevice=CTHC1\r\n", 2, 2, 1);
+            Assert.Equal("Time,DM00100,R01015,CTHC1", rows[1]);
+            Assert.EndsWith(",555,1,77", rows[4]);
+        }
+    }
+
+    [Fact]
     public void TriggerGatesRowsAndAFailedOpenLeavesNoRun()
     {
         const string devinfo = "[Common]\r\nUseTrigger=1\r\nTrigType=BIT\r\nTrigDevice=M1\r\nTrigValue=1\r\nInterval=250\r\nDataCount=1\r\n[Data0]\r\nDataType=INT16\r\nDevice=D100\r\n";

@@ -30,6 +30,20 @@ public class PlcClientTests
         Assert.Equal(0, plc.ReadDeviceBlock(word, 3, ref back));
         Assert.Equal(data, back);
 
+        Bits(plc, bitWord, bit, mask);
+
+        short[] rdata = { 77, 0x0F0F };
+        Assert.Equal(0, plc.WriteDeviceRandom(new[] { word2, bitWord }, 2, ref rdata));
+        var rback = new short[3];
+        Assert.Equal(0, plc.ReadDeviceRandom(new[] { bitWord, word, word2 }, 3, ref rback));
+        Assert.Equal(new short[] { 0x0F0F, 1234, 77 }, rback);
+    }
+
+    /// <summary>
+    /// SetBit, InverseBit and ResetBit on a point, seen in a word read of the word that holds it.
+    /// </summary>
+    internal static void Bits(PLCComm plc, string bitWord, string bit, int mask)
+    {
         var w = new short[1];
         Assert.Equal(0, plc.SetBit(bit));
         Assert.Equal(0, plc.ReadDeviceBlock(bitWord, 1, ref w));
@@ -41,12 +55,6 @@ public class PlcClientTests
         Assert.Equal(0, plc.ResetBit(bit));
         Assert.Equal(0, plc.ReadDeviceBlock(bitWord, 1, ref w));
         Assert.Equal(0, w[0]);
-
-        short[] rdata = { 77, 0x0F0F };
-        Assert.Equal(0, plc.WriteDeviceRandom(new[] { word2, bitWord }, 2, ref rdata));
-        var rback = new short[3];
-        Assert.Equal(0, plc.ReadDeviceRandom(new[] { bitWord, word, word2 }, 3, ref rback));
-        Assert.Equal(new short[] { 0x0F0F, 1234, 77 }, rback);
     }
 
     [Theory]
@@ -137,6 +145,37 @@ public class FinsClientTests
     public void FinsRefusesAscii()
     {
         var plc = new CommParameter { Vender = PLCComm.VenderNames.OMRON, Protocol = PLCComm.ProtocolNames.FINS, IPAddress = "127.0.0.1", IsAscii = true }.CreatePLCObject();
+        Assert.Equal(PLCComm.RET_PARAMETER_ERROR, plc.Open());
+    }
+}
+
+public class HostLinkClientTests
+{
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void HostLinkClientWorksThroughTheStandIn(bool udp)
+    {
+        using (var s = new HostLinkStandIn().Start(0))
+        {
+            PLCComm plc = PlcClientTests.Open(s, PLCComm.VenderNames.KEYENCE, PLCComm.ProtocolNames.HiLink, true, udp);
+            PlcClientTests.RunJobs(plc, "DM100", "R1000", "R1015", 0x8000, "DM200");
+            PlcClientTests.Bits(plc, "DM5", "DM5.03", 0x8);
+            // Channel 1000 bit 2 is the 1001st word read from R00000.
+            s.Memory.SetWord("R", 1000 * 16 + 2, 1);
+            var data = new short[1001];
+            Assert.Equal(0, plc.ReadDeviceBlock("R0", 1001, ref data));
+            Assert.Equal(4, data[1000]);
+            // The stand-in holds no digital trimmer, and its error reply comes back as its code.
+            Assert.Equal(0xE0, plc.ReadDeviceBlock("AT0", 1, ref data));
+            plc.Close();
+        }
+    }
+
+    [Fact]
+    public void HostLinkRefusesBinary()
+    {
+        var plc = new CommParameter { Vender = PLCComm.VenderNames.KEYENCE, Protocol = PLCComm.ProtocolNames.HiLink, IPAddress = "127.0.0.1" }.CreatePLCObject();
         Assert.Equal(PLCComm.RET_PARAMETER_ERROR, plc.Open());
     }
 }

@@ -255,6 +255,11 @@ namespace PLCLib   //KEYENCE (HiLink)
                 {
                     DevNum += length;
                 }
+                else if (DevTyp == DEV_R || DevTyp == DEV_MR || DevTyp == DEV_LR || DevTyp == DEV_CR)
+                {
+                    // These are numbered channel x 100 + bit, so each word read moves one channel.
+                    DevNum += length * 100;
+                }
                 else
                 {
                     // Bit devices were read as packed words, so every word read moves the start 16
@@ -352,10 +357,14 @@ namespace PLCLib   //KEYENCE (HiLink)
                     return RET_RECV_LENGTH_ERROR;
                 }
                 // This step advances the address exactly as in ReadDeviceBlock: one per word for
-                // word devices, 16 per word for bit devices.
+                // word devices, one channel for R, MR, LR and CR, 16 per word for other bit devices.
                 if (dt.fWordDev)
                 {
                     DevNum += length;
+                }
+                else if (DevTyp == DEV_R || DevTyp == DEV_MR || DevTyp == DEV_LR || DevTyp == DEV_CR)
+                {
+                    DevNum += length * 100;
                 }
                 else
                 {
@@ -1537,15 +1546,15 @@ namespace PLCLib   //KEYENCE (HiLink)
                     case DEV_CTH:
                         return "CTH" + na_num.ToString();
                     case DEV_CTHC:
-                        return "CTH" + na_num.ToString();
+                        return "CTHC" + na_num.ToString();
                     case DEV_CTHS:
-                        return "CTH" + na_num.ToString();
+                        return "CTHS" + na_num.ToString();
                     case DEV_CTC:
                         return "CTC" + na_num.ToString();
                     case DEV_CTCC:
-                        return "CTC" + na_num.ToString();
+                        return "CTCC" + na_num.ToString();
                     case DEV_CTCS:
-                        return "CTC" + na_num.ToString();
+                        return "CTCS" + na_num.ToString();
                     case DEV_AT:
                         return "AT" + na_num.ToString();
                     case DEV_CM:

@@ -6,7 +6,7 @@ namespace PlcStandIn
     public static class Program
     {
         /// <summary>
-        /// PlcStandIn [mc|fins] [port]
+        /// PlcStandIn [mc|fins|hostlink] [port]
         /// </summary>
         public static int Main(string[] args)
         {
@@ -17,8 +17,9 @@ namespace PlcStandIn
             {
                 case "mc": s = new Mc3EStandIn(); port = 5000; break;
                 case "fins": s = new FinsStandIn(); port = 9600; break;
+                case "hostlink": s = new HostLinkStandIn(); port = 8501; break;
                 default:
-                    Console.Error.WriteLine("usage: PlcStandIn [mc|fins] [port]");
+                    Console.Error.WriteLine("usage: PlcStandIn [mc|fins|hostlink] [port]");
                     return 1;
             }
             if (args.Length > 1) port = int.Parse(args[1]);
