@@ -216,6 +216,19 @@ public class ChartMonitorTests
     }
 
     [Fact]
+    public void YokogawaLineLogsAWordAndABit()
+    {
+        using (var s = new PcLinkStandIn().Start(0))
+        {
+            s.Memory.SetWord("D", 1, 999);
+            s.Memory.SetWord("I", 20, 1);
+            string[] rows = Monitor(s, "[Common]\r\nInterval=250\r\nDataCount=2\r\n[Data0]\r\nDataType=INT16\r\nDevice=D1\r\n[Data1]\r\nDataType=BIT\r\nDevice=I20\r\n", 3);
+            Assert.Equal("Time,D00001,I00020", rows[1]);
+            Assert.EndsWith(",999,1", rows[4]);
+        }
+    }
+
+    [Fact]
     public void TriggerGatesRowsAndAFailedOpenLeavesNoRun()
     {
         const string devinfo = "[Common]\r\nUseTrigger=1\r\nTrigType=BIT\r\nTrigDevice=M1\r\nTrigValue=1\r\nInterval=250\r\nDataCount=1\r\n[Data0]\r\nDataType=INT16\r\nDevice=D100\r\n";

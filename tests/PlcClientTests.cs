@@ -179,3 +179,29 @@ public class HostLinkClientTests
         Assert.Equal(PLCComm.RET_PARAMETER_ERROR, plc.Open());
     }
 }
+
+public class PcLinkClientTests
+{
+    [Theory]
+    [InlineData(true, false)]
+    [InlineData(false, false)]
+    [InlineData(false, true)]
+    public void PcLinkClientWorksThroughTheStandIn(bool ascii, bool udp)
+    {
+        using (var s = new PcLinkStandIn().Start(0))
+        {
+            PLCComm plc = PlcClientTests.Open(s, PLCComm.VenderNames.YOKOGAWA, PLCComm.ProtocolNames.PCLink, ascii, udp);
+            PlcClientTests.RunJobs(plc, "D1", "I17", "I20", 0x8, "D10");
+            PlcClientTests.Bits(plc, "D20", "D20.2", 0x4);
+            // Y10320 is the fourth point of the word Y10317.
+            Assert.Equal("Y10317", plc.AdjustWordDevice("Y10320"));
+            Assert.Equal(0x8, plc.GetBitMaskData("Y10320"));
+            Assert.True(plc.IsWordAvailable("Y10317"));
+            PlcClientTests.Bits(plc, "Y10317", "Y10320", 0x8);
+            // The stand-in refuses to write an input, and its code comes back.
+            var data = new short[] { 1, 2 };
+            Assert.Equal(PcLinkStandIn.ERR_DEVICE, plc.WriteDeviceRandom(new[] { "D1", "X10201" }, 2, ref data));
+            plc.Close();
+        }
+    }
+}

@@ -558,19 +558,13 @@ namespace PLCLib
             type = JudgeDeviceType(DevTyp, DevNum, BitNum);
             if (type.fBitDev)
             {
-                // Aligns a 1-based bit number down to the first point of its 16-bit word. Example:
-                // I20 becomes 19, then 16, then I17. The word holding points 17..32 is read.
-                DevNum--;
-                DevNum &= unchecked((int)0xFFFFFFF0);
-                // At this point DevNum is a multiple of 16, so BitNum always comes out as 0 and
-                // the mask tested below is always bit 0 of the read word.
-                BitNum = DevNum & 0xF;
-                DevNum++;
-                devName = RemakeDevice(DevTyp, DevNum, BitNum, 0);
+                // Reads the word that holds the point and tests the point's own bit. Example: I20
+                // is bit 3 of the word I17, which holds points 17..32.
+                devName = AdjustWordDevice(Device);
                 ret = ReadDeviceBlock(devName, 1, ref dat);
                 if (ret != 0) { return ret; }
                 elapse = _ComInfo.Elapsed;
-                tmp = (short)(1 << BitNum);
+                tmp = (short)GetBitMaskData(Device);
                 if ((dat[0] & tmp) == 0)
                 {
                     ret = WriteBitDevice(Device, true);
@@ -753,8 +747,10 @@ namespace PLCLib
                     for (int k = 0; k < n; k++)
                     {
                         // コマンド生成後続データ
+                        if (k > 0) { s = SetSendBufForStringInfo(s, ","); }
                         s = SetSendBufForDeviceInfoAsc(s, DevTyp[i], DevNum[i]);
-                        // Each entry is the device, a comma, and 4 hex digits.
+                        // Each entry is the device, a comma, and 4 hex digits; entries are
+                        // separated by a comma.
                         s = SetSendBufForStringInfo(s, "," + data[j].ToString("X4"));
                         i++;
                         j++;
@@ -779,10 +775,10 @@ namespace PLCLib
                     else { n = ACC_RDM_SIZE; }
                     // コマンド生成
                     s = MakeCommandData(0x15);
-                    // The length field counts 2 bytes plus 8 per entry: 6 bytes of device
-                    // reference and 2 bytes of data. Unlike the binary read, no separate count
-                    // field is written.
+                    // The length field counts 2 bytes of count plus 8 per entry: 6 bytes of device
+                    // reference and 2 bytes of data.
                     s = SetSendBufForDataInfoBin(s, (short)(2 + n * 8));
+                    s = SetSendBufForDataInfoBin(s, (short)n);
                     for (int k = 0; k < n; k++)
                     {
                         // コマンド生成後続データ
@@ -1181,7 +1177,8 @@ namespace PLCLib
                         break;
                     default:
                         // A bit device can be read as a word only from the first point of a
-                        // 16-point group: 1, 17, 33 and so on.
+                        // 16-point group: 1, 17, 33 and so on. X/Y count the point within its slot.
+                        if (typ == DEV_X || typ == DEV_Y) { num %= 100; }
                         if (((num - 1) & 0xF) == 0) { return true; }
                         break;
                 }
@@ -1283,6 +1280,8 @@ namespace PLCLib
             }
             else if (type.fBitDev) // ビット
             {
+                // X/Y count the point within its slot, as AdjustWordDevice does.
+                if (typ == DEV_X || typ == DEV_Y) { num %= 100; }
                 num--;
                 return (1 << (num - (num & unchecked((int)0xFFFFFFF0))));
             }
@@ -1507,6 +1506,8 @@ namespace PLCLib
                         // レスポンスフォーマット=エラー応答（固定長応答）
                         // （図Ａ）
                         // 　　図A のエラー応答2 は、同一CPU に対するリード／ライト／モニタリザルト／モニタ実行要求のいずれかでアクセス権が取れない場合のものであり、2 桁のエラーコードのかわりにチェックサムが返されます（以下同文）。
+                        // The code follows "ER".
+                        idx += 2;
                         if (RecvLen == 8)
                         {
                             EndCode = Int16.Parse(

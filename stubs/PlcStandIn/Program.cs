@@ -6,7 +6,7 @@ namespace PlcStandIn
     public static class Program
     {
         /// <summary>
-        /// PlcStandIn [mc|fins|hostlink] [port]
+        /// PlcStandIn [mc|fins|hostlink|pclink] [port]
         /// </summary>
         public static int Main(string[] args)
         {
@@ -18,8 +18,9 @@ namespace PlcStandIn
                 case "mc": s = new Mc3EStandIn(); port = 5000; break;
                 case "fins": s = new FinsStandIn(); port = 9600; break;
                 case "hostlink": s = new HostLinkStandIn(); port = 8501; break;
+                case "pclink": s = new PcLinkStandIn(); port = 12289; break;
                 default:
-                    Console.Error.WriteLine("usage: PlcStandIn [mc|fins|hostlink] [port]");
+                    Console.Error.WriteLine("usage: PlcStandIn [mc|fins|hostlink|pclink] [port]");
                     return 1;
             }
             if (args.Length > 1) port = int.Parse(args[1]);
