@@ -188,43 +188,33 @@ public class ChartMonitorTests
         }
     }
 
-    [Fact]
-    public void OmronLineLogsAWordAndABit()
+    /// <summary>
+    /// A line of each other vendor logs its items; memory is "DEV:NUM=VALUE;..." in the stand-in,
+    /// items are "TYPE:DEVICE;...".
+    /// </summary>
+    [Theory]
+    [InlineData(1, 0, 0, "D:100=321;W:10=8", "INT16:D100;BIT:W10.03", "Time,D00100,W010.03", ",321,1")]
+    [InlineData(2, 2, 1, "DM:100=555;R:175=1;CTHC:1=77", "INT16:DM100;BIT:R1015;INT16:CTHC1", "Time,DM00100,R01015,CTHC1", ",555,1,77")]
+    [InlineData(3, 0, 0, "D:1=999;I:20=1", "INT16:D1;BIT:I20", "Time,D00001,I00020", ",999,1")]
+    public void OtherVendorLinesLogTheirItems(int vender, int protocol, int ascii, string memory, string items, string header, string tail)
     {
-        using (var s = new FinsStandIn().Start(0))
+        StandIn standIn = vender == 1 ? new FinsStandIn() : vender == 2 ? (StandIn)new HostLinkStandIn() : new PcLinkStandIn();
+        using (var s = standIn.Start(0))
         {
-            s.Memory.SetWord("D", 100, 321);
-            s.Memory.SetWord("W", 10, 0x0008);
-            string[] rows = Monitor(s, "[Common]\r\nInterval=250\r\nDataCount=2\r\n[Data0]\r\nDataType=INT16\r\nDevice=D100\r\n[Data1]\r\nDataType=BIT\r\nDevice=W10.03\r\n", 1);
-            Assert.Equal("Time,D00100,W010.03", rows[1]);
-            Assert.EndsWith(",321,1", rows[4]);
-        }
-    }
-
-    [Fact]
-    public void KeyenceHostLinkLineLogsWordsAndARelay()
-    {
-        using (var s = new HostLinkStandIn().Start(0))
-        {
-            s.Memory.SetWord("DM", 100, 555);
-            s.Memory.SetWord("R", 10 * 16 + 15, 1);
-            s.Memory.SetWord("CTHC", 1, 77);
-            string[] rows = Monitor(s, "[Common]\r\nInterval=250\r\nDataCount=3\r\n[Data0]\r\nDataType=INT16\r\nDevice=DM100\r\n[Data1]\r\nDataType=BIT\r\nDevice=R1015\r\n[Data2]\r\nDataType=INT16\r\nDevice=CTHC1\r\n", 2, 2, 1);
-            Assert.Equal("Time,DM00100,R01015,CTHC1", rows[1]);
-            Assert.EndsWith(",555,1,77", rows[4]);
-        }
-    }
-
-    [Fact]
-    public void YokogawaLineLogsAWordAndABit()
-    {
-        using (var s = new PcLinkStandIn().Start(0))
-        {
-            s.Memory.SetWord("D", 1, 999);
-            s.Memory.SetWord("I", 20, 1);
-            string[] rows = Monitor(s, "[Common]\r\nInterval=250\r\nDataCount=2\r\n[Data0]\r\nDataType=INT16\r\nDevice=D1\r\n[Data1]\r\nDataType=BIT\r\nDevice=I20\r\n", 3);
-            Assert.Equal("Time,D00001,I00020", rows[1]);
-            Assert.EndsWith(",999,1", rows[4]);
+            foreach (string m in memory.Split(';'))
+            {
+                string[] f = m.Split(':', '=');
+                s.Memory.SetWord(f[0], int.Parse(f[1]), int.Parse(f[2]));
+            }
+            string[] it = items.Split(';');
+            string devinfo = "[Common]\r\nInterval=250\r\nDataCount=" + it.Length + "\r\n";
+            for (int i = 0; i < it.Length; i++)
+            {
+                devinfo += "[Data" + i + "]\r\nDataType=" + it[i].Split(':')[0] + "\r\nDevice=" + it[i].Split(':')[1] + "\r\n";
+            }
+            string[] rows = Monitor(s, devinfo, vender, protocol, ascii);
+            Assert.Equal(header, rows[1]);
+            Assert.EndsWith(tail, rows[4]);
         }
     }
 

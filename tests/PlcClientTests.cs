@@ -141,10 +141,15 @@ public class FinsClientTests
         }
     }
 
-    [Fact]
-    public void FinsRefusesAscii()
+    /// <summary>
+    /// FINS is binary only and host link ASCII only: Open refuses the other setting.
+    /// </summary>
+    [Theory]
+    [InlineData(PLCComm.VenderNames.OMRON, PLCComm.ProtocolNames.FINS, true)]
+    [InlineData(PLCComm.VenderNames.KEYENCE, PLCComm.ProtocolNames.HiLink, false)]
+    public void OpenRefusesAFrameTheProtocolLacks(PLCComm.VenderNames vender, PLCComm.ProtocolNames protocol, bool ascii)
     {
-        var plc = new CommParameter { Vender = PLCComm.VenderNames.OMRON, Protocol = PLCComm.ProtocolNames.FINS, IPAddress = "127.0.0.1", IsAscii = true }.CreatePLCObject();
+        var plc = new CommParameter { Vender = vender, Protocol = protocol, IPAddress = "127.0.0.1", IsAscii = ascii }.CreatePLCObject();
         Assert.Equal(PLCComm.RET_PARAMETER_ERROR, plc.Open());
     }
 }
@@ -170,13 +175,6 @@ public class HostLinkClientTests
             Assert.Equal(0xE0, plc.ReadDeviceBlock("AT0", 1, ref data));
             plc.Close();
         }
-    }
-
-    [Fact]
-    public void HostLinkRefusesBinary()
-    {
-        var plc = new CommParameter { Vender = PLCComm.VenderNames.KEYENCE, Protocol = PLCComm.ProtocolNames.HiLink, IPAddress = "127.0.0.1" }.CreatePLCObject();
-        Assert.Equal(PLCComm.RET_PARAMETER_ERROR, plc.Open());
     }
 }
 
