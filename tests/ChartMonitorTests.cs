@@ -236,8 +236,9 @@ public class ChartMonitorTests
                     s.Memory.SetWord("M", 1, 1);
                     Pump(3000, () => Rows(log).Length >= 3);
                     Field<ToolStripMenuItem>(frm, "mnuEdit2").PerformClick();
-                    Assert.Equal(new[] { "Interval,250", "Time,D00100" }, new[] { Rows(log)[0], Rows(log)[1] });
-                    Assert.EndsWith(",42", Rows(log)[2]);
+                    string[] rows = Rows(log);
+                    Assert.Equal(new[] { "Interval,250", "Time,D00100" }, new[] { rows[0], rows[1] });
+                    Assert.EndsWith(",42", rows[2]);
                     frm.Close();
                 }
             });

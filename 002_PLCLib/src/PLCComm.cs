@@ -91,10 +91,6 @@ namespace PLCLib
         private Socket _Sock;
         private EndPoint _Remote;
 
-        protected PLCComm()
-        {
-        }
-
         public abstract VenderNames VenderName { get; }
 
         public abstract ProtocolNames ProtocolName { get; }
