@@ -42,4 +42,19 @@ public class PLCLibTests
         lst.Sort(new PLC_Mc());
         Assert.Equal(new[] { "X2", "X1F", "M3", "M20", "D9", "D100" }, lst.ToArray());
     }
+
+    /// <summary>
+    /// RemakeDeviceWord moves a register bit by whole words, keeping its bit.
+    /// </summary>
+    [Theory]
+    [InlineData(PLCComm.VenderNames.MITSUBISHI, PLCComm.ProtocolNames.MC3E, "D100.3", "D00102.3")]
+    [InlineData(PLCComm.VenderNames.MITSUBISHI, PLCComm.ProtocolNames.SLMP, "D100.3", "D00102.3")]
+    [InlineData(PLCComm.VenderNames.KEYENCE, PLCComm.ProtocolNames.MC3E, "DM100.3", "DM00102.3")]
+    [InlineData(PLCComm.VenderNames.KEYENCE, PLCComm.ProtocolNames.HiLink, "DM100.03", "DM00102.3")]
+    [InlineData(PLCComm.VenderNames.YOKOGAWA, PLCComm.ProtocolNames.PCLink, "D20.2", "D00022.2")]
+    public void RemakeDeviceWordMovesARegisterBitByWords(PLCComm.VenderNames vender, PLCComm.ProtocolNames protocol, string device, string moved)
+    {
+        var plc = new CommParameter { Vender = vender, Protocol = protocol }.CreatePLCObject();
+        Assert.Equal(moved, plc.RemakeDeviceWord(device, 2));
+    }
 }

@@ -166,11 +166,14 @@ public class HostLinkClientTests
             PLCComm plc = PlcClientTests.Open(s, PLCComm.VenderNames.KEYENCE, PLCComm.ProtocolNames.HiLink, true, udp);
             PlcClientTests.RunJobs(plc, "DM100", "R1000", "R1015", 0x8000, "DM200");
             PlcClientTests.Bits(plc, "DM5", "DM5.03", 0x8);
-            // Channel 1000 bit 2 is the 1001st word read from R00000.
+            // Channel 1000 bit 2 is the 1001st word read from R00000, and written to it.
             s.Memory.SetWord("R", 1000 * 16 + 2, 1);
             var data = new short[1001];
             Assert.Equal(0, plc.ReadDeviceBlock("R0", 1001, ref data));
             Assert.Equal(4, data[1000]);
+            data[1000] = 8;
+            Assert.Equal(0, plc.WriteDeviceBlock("R0", 1001, ref data));
+            Assert.Equal(1, s.Memory.GetWord("R", 1000 * 16 + 3));
             // The stand-in holds no digital trimmer, and its error reply comes back as its code.
             Assert.Equal(0xE0, plc.ReadDeviceBlock("AT0", 1, ref data));
             plc.Close();

@@ -1126,9 +1126,9 @@ namespace PLCLib   //KEYENCE (HiLink)
             {
                 return "";
             }
-            // For bit devices, one word is 16 bit addresses, so an offset of 2 words moves 32
-            // bits.
-            if (JudgeDeviceType(DevTyp, DevNum, BitNum).fBitDev)
+            // For bit devices and register bits, one word is 16 bit addresses, so an offset of 2
+            // words moves 32 bits.
+            if (JudgeDeviceType(DevTyp, DevNum, BitNum).fBitDev || BitNum >= 0)
             {
                 //ビットデバイスの場合は１６倍したワード数を加算する
                 Offset *= 16;

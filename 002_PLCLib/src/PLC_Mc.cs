@@ -878,6 +878,7 @@ namespace PLCLib
                         return ret;
                     }
                 }
+                _ComInfo.Elapsed = dtime;
                 return RET_OK;
             }
 
@@ -2248,8 +2249,8 @@ namespace PLCLib
         }
 
         /// <summary>
-        /// As RemakeDevice, but Offset counts words. For bit devices each word is 16 points (DEV_SN
-        /// is 16), so M0 with offset 2 becomes M00032.
+        /// As RemakeDevice, but Offset counts words. For bit devices and register bits each word is
+        /// 16 points (DEV_SN is 16), so M0 with offset 2 becomes M00032 and D100.3 becomes D00102.3.
         /// </summary>
         public override string RemakeDeviceWord(string Device, int Offset)
         {
@@ -2259,7 +2260,7 @@ namespace PLCLib
             }
 
             var dt = JudgeDeviceType(DevTyp, DevNum, BitNum);
-            if (dt.fBitDev)
+            if (dt.fBitDev || BitNum >= 0)
             {
                 Offset *= DEV_SN;
             }

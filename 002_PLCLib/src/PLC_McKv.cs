@@ -1910,8 +1910,8 @@ namespace PLCLib
         /// <returns>Device name after having reconstructed it</returns>
         public override string RemakeDeviceWord(string Device, int Offset)
         {
-            // For bit devices a word offset becomes 16 bit addresses. Example: R1000 with offset 1
-            // gives R1100.
+            // For bit devices and register bits a word offset becomes 16 bit addresses. Example:
+            // R1000 with offset 1 gives R1100, and DM100.3 gives DM00101.3.
             int p_DevTyp;
             int p_DevNum;
             int p_DevBit;
@@ -1920,7 +1920,7 @@ namespace PLCLib
             {
                 return "";
             }
-            if (JudgeDeviceType(p_DevTyp, p_DevNum, p_DevBit).fBitDev)
+            if (JudgeDeviceType(p_DevTyp, p_DevNum, p_DevBit).fBitDev || p_DevBit >= 0)
             {
                 Offset = Offset * 16;
             }

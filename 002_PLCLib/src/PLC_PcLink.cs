@@ -1198,9 +1198,9 @@ namespace PLCLib
             int typ, num, bit;
 
             if (!SeparateDevice(Device, out typ, out num, out bit)) { return ""; }
-            if (JudgeDeviceType(typ, num, bit).fBitDev)
+            if (JudgeDeviceType(typ, num, bit).fBitDev || bit >= 0)
             {
-                // A word offset on a bit device means moving 16 bit numbers per word.
+                // A word offset on a bit device or a register bit means moving 16 bit numbers per word.
                 Offset *= 16;
             }
             return RemakeDevice(typ, num, bit, Offset);

@@ -2241,8 +2241,8 @@ namespace PLCLib
         }
 
         /// <summary>
-        /// Moves by Offset words. For bit devices the offset is scaled to 16 points per word. For
-        /// example, M0 with Offset 2 gives M00032.
+        /// Moves by Offset words. For bit devices and register bits the offset is scaled to 16 points
+        /// per word. For example, M0 with Offset 2 gives M00032, and D100.3 gives D00102.3.
         /// </summary>
         public override string RemakeDeviceWord(string Device, int Offset)
         {
@@ -2256,7 +2256,7 @@ namespace PLCLib
                 return "";
             }
             DevType = JudgeDeviceType(DevTyp, DevNum, BitNum);
-            if( DevType.fBitDev )
+            if( DevType.fBitDev || BitNum >= 0 )
             {
                 Offset *= DEV_LTN;
             }
