@@ -205,6 +205,10 @@ namespace ChartMonitor {
     private Int32              _UseCnn;
     private LoggingStatus      _Logging;
     private GraphInformation   _GrpInfo;
+    /// <summary>
+    /// Held by the sampling task while it clears the samples and by ViewGraph while it reads them.
+    /// </summary>
+    private readonly Object    _GraphLock = new Object();
 
     /// <summary>
     /// True while ViewDeviceInfo fills the grid, so the grid change handlers ignore the updates it
@@ -813,7 +817,7 @@ namespace ChartMonitor {
               // Path is still set after a rollover, so a match that continues does not reset the
               // data or the file name.
               if(String.IsNullOrEmpty(_Logging.Path)) {
-                _Logging.ClearData();
+                lock(_GraphLock) { _Logging.ClearData(); }
                 _Logging.StartTime = BeforeTime;
                 _GrpInfo.Count = 0;
                 FileName = BeforeTime.ToString("yyyyMMdd_HHmmss");
@@ -831,7 +835,7 @@ namespace ChartMonitor {
 // 保存ファイル切り替え
 
           if(!String.IsNullOrEmpty(_Logging.Path) && !File.Exists(_Logging.Path)) {
-            _Logging.ClearData();
+            lock(_GraphLock) { _Logging.ClearData(); }
             if(FileCount == 0) {
               _Logging.StartTime = BeforeTime;
             }
@@ -1025,42 +1029,44 @@ namespace ChartMonitor {
     /// With fRefresh false, it redraws only when the sample count has changed.
     /// </summary>
     private void ViewGraph(bool fRefresh) {
-      // 描画情報取得
-      bool fImgInvalid;
+      lock(_GraphLock) {
+        // 描画情報取得
+        bool fImgInvalid;
 
-      fImgInvalid = GetGraphInfo();
-      if(!fImgInvalid && !fRefresh) {
-        return;
+        fImgInvalid = GetGraphInfo();
+        if(!fImgInvalid && !fRefresh) {
+          return;
+        }
+
+        Bitmap bmpDraw;
+        try {
+          // A zero-sized picture box makes Bitmap throw, for example when minimized, so drawing is
+          // skipped.
+          bmpDraw = new Bitmap(picGraph.Width, picGraph.Height);
+        }
+        catch {
+          return;
+        }
+
+        Graphics gDraw;
+        gDraw = Graphics.FromImage(bmpDraw);
+        gDraw.FillRectangle(GRP_BACKGROUND_COLOR, 0, 0, bmpDraw.Width, bmpDraw.Height);
+
+        __DrawXYAxis(gDraw);
+
+        // At least two samples are needed to draw a line segment.
+        if(_GrpInfo.ViewCount > 0 && _Logging.Count > 1) {
+          __DrawData(gDraw);
+          __DrawScaleNumber(gDraw);
+        }
+
+        gDraw.Dispose();
+
+        if(picGraph.Image != null) {
+          picGraph.Image.Dispose();
+        }
+        picGraph.Image = bmpDraw;
       }
-
-      Bitmap bmpDraw;
-      try {
-        // A zero-sized picture box makes Bitmap throw, for example when minimized, so drawing is
-        // skipped.
-        bmpDraw = new Bitmap(picGraph.Width, picGraph.Height);
-      }
-      catch {
-        return;
-      }
-
-      Graphics gDraw;
-      gDraw = Graphics.FromImage(bmpDraw);
-      gDraw.FillRectangle(GRP_BACKGROUND_COLOR, 0, 0, bmpDraw.Width, bmpDraw.Height);
-
-      __DrawXYAxis(gDraw);
-
-      // At least two samples are needed to draw a line segment.
-      if(_GrpInfo.ViewCount > 0 && _Logging.Count > 1) {
-        __DrawData(gDraw);
-        __DrawScaleNumber(gDraw);
-      }
-
-      gDraw.Dispose();
-
-      if(picGraph.Image != null) {
-        picGraph.Image.Dispose();
-      }
-      picGraph.Image = bmpDraw;
     }
 
     /// <summary>
