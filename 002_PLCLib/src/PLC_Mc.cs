@@ -336,9 +336,8 @@ namespace PLCLib
 
                     SendRet = NumIdx;
                     SendRet = SetSendBufForDeviceInfoBin(SendRet, DevTyp, DevNum);
-                    short tmporary_loadup_int16 = (short)SendNum;
                     // The word count is sent as 2 bytes right after the device field.
-                    CopyMemory(ref _ComInfo.Bufs, SendRet, tmporary_loadup_int16, 2);
+                    CopyMemory(ref _ComInfo.Bufs, SendRet, SendNum, 2);
                     SendRet += 2;
 
                     ret = SendData(SendRet);
@@ -552,13 +551,11 @@ namespace PLCLib
 
                     // The binary request length is the 12 fixed bytes (DEV_TC) plus 2 per word.
                     // For example, 10 words give 32.
-                    short tmporary_loadup_int162 = (short)(DEV_TC + (SendNum * 2));
-                    CopyMemory(ref _ComInfo.Bufs, DataLenIdx, tmporary_loadup_int162, 2);
+                    CopyMemory(ref _ComInfo.Bufs, DataLenIdx, DEV_TC + (SendNum * 2), 2);
 
                     SendRet = NumIdx;
                     SendRet = SetSendBufForDeviceInfoBin(SendRet, DevTyp, DevNum);
-                    short tmporary_loadup_int161 = (short)SendNum;
-                    CopyMemory(ref _ComInfo.Bufs, SendRet, tmporary_loadup_int161, 2);
+                    CopyMemory(ref _ComInfo.Bufs, SendRet, SendNum, 2);
                     SendRet += 2;
                     for (buf = 0; buf < SendNum; buf++)
                     {
@@ -987,17 +984,14 @@ namespace PLCLib
 
                     // The binary request length is 8 fixed bytes (timer 2, command 2, subcommand
                     // 2, and two 1-byte counts) plus 4 per device address.
-                    short tmporary_loadup_int16 = (short)(8 + (SendNum * 4));
-                    CopyMemory(ref _ComInfo.Bufs, DataLenIdx, tmporary_loadup_int16, 2);
+                    CopyMemory(ref _ComInfo.Bufs, DataLenIdx, 8 + (SendNum * 4), 2);
 
                     TmpPtr = NumIdx;
-                    short tmporary_loadup_int161 = (short)SendNum;
                     // Only one byte of the count is copied, so chunks above 255 would be
                     // truncated. The chunk sizes stay below that.
-                    CopyMemory(ref _ComInfo.Bufs, TmpPtr, tmporary_loadup_int161, 1);
+                    CopyMemory(ref _ComInfo.Bufs, TmpPtr, SendNum, 1);
                     TmpPtr++;
-                    short tmporary_loadup_int162 = 0;
-                    CopyMemory(ref _ComInfo.Bufs, TmpPtr, tmporary_loadup_int162, 1);
+                    CopyMemory(ref _ComInfo.Bufs, TmpPtr, 0, 1);
                     TmpPtr++;
 
                     for (buf = 0; buf < SendNum; buf++)
@@ -1206,15 +1200,12 @@ namespace PLCLib
 
                     // Each binary entry is a 4-byte device plus a 2-byte value, so 6 bytes. With 8
                     // fixed bytes, 3 entries give 26.
-                    short tmporary_loadup_int16 = (short)(8 + (SendNum * 6));
-                    CopyMemory(ref _ComInfo.Bufs, DataLenIdx, tmporary_loadup_int16, 2);
+                    CopyMemory(ref _ComInfo.Bufs, DataLenIdx, 8 + (SendNum * 6), 2);
 
                     TmpPtr = NumIdx;
-                    short tmporary_loadup_int161 = (short)SendNum;
-                    CopyMemory(ref _ComInfo.Bufs, TmpPtr, tmporary_loadup_int161, 1);
+                    CopyMemory(ref _ComInfo.Bufs, TmpPtr, SendNum, 1);
                     TmpPtr++;
-                    short tmporary_loadup_int162 = 0;
-                    CopyMemory(ref _ComInfo.Bufs, TmpPtr, tmporary_loadup_int162, 1);
+                    CopyMemory(ref _ComInfo.Bufs, TmpPtr, 0, 1);
                     TmpPtr++;
                     for (buf = 0; buf < SendNum; buf++)
                     {

@@ -390,9 +390,8 @@ namespace PLCLib
 
                     i = cmdsiz;
                     i = SetSendBufForDeviceInfoBin(i, p_DevTyp, p_DevNum);
-                    short wrkshort = (short)retsiz;
                     // The word count goes out as 2 bytes straight after the 4-byte device field.
-                    CopyMemory(ref _ComInfo.Bufs, i, wrkshort, 2);
+                    CopyMemory(ref _ComInfo.Bufs, i, retsiz, 2);
                     i += 2;
                     endi = SendData(i);
                     if (endi != 0)
@@ -603,13 +602,11 @@ namespace PLCLib
                     }
                     // Binary length is 12 fixed bytes plus 2 per word. Example: 960 words give
                     // 1932.
-                    short wrkshort = (short)(12 + (short)(retsiz * 2));
-                    CopyMemory(ref _ComInfo.Bufs, idx, (short)wrkshort, 2);
+                    CopyMemory(ref _ComInfo.Bufs, idx, 12 + (retsiz * 2), 2);
 
                     i = cmdsiz;
                     i = SetSendBufForDeviceInfoBin(i, p_DevTyp, p_DevNum);
-                    wrkshort = (short)retsiz;
-                    CopyMemory(ref _ComInfo.Bufs, i, wrkshort, 2);
+                    CopyMemory(ref _ComInfo.Bufs, i, retsiz, 2);
                     i += 2;
                     for (x = 0; x < retsiz; x++)
                     {
@@ -1022,16 +1019,13 @@ namespace PLCLib
                         num = readsiz;
                     }
                     // Binary length is 8 fixed bytes plus 4 per device address.
-                    short wrkshort = (short)(8 + (short)(num * 4));
-                    CopyMemory(ref _ComInfo.Bufs, idx, (short)wrkshort, 2);
+                    CopyMemory(ref _ComInfo.Bufs, idx, 8 + (num * 4), 2);
 
                     i = cmdsiz;
-                    wrkshort = (short)num;
                     // Only the low byte of num is sent, which holds the 192-entry chunk limit.
-                    CopyMemory(ref _ComInfo.Bufs, i, wrkshort, 1);
+                    CopyMemory(ref _ComInfo.Bufs, i, num, 1);
                     i++;
-                    wrkshort = 0;
-                    CopyMemory(ref _ComInfo.Bufs, i, wrkshort, 1);
+                    CopyMemory(ref _ComInfo.Bufs, i, 0, 1);
                     i++;
 
                     for (int x = 0; x < num; x++)
@@ -1230,15 +1224,12 @@ namespace PLCLib
                     }
                     // Binary length is 8 bytes plus 6 per entry: a 4-byte address and a 2-byte
                     // value.
-                    short wrkshort = (short)(8 + (short)(num * 6));
-                    CopyMemory(ref _ComInfo.Bufs, idx, (short)wrkshort, 2);
+                    CopyMemory(ref _ComInfo.Bufs, idx, 8 + (num * 6), 2);
 
                     i = cmdsiz;
-                    wrkshort = (short)num;
-                    CopyMemory(ref _ComInfo.Bufs, i, wrkshort, 1);
+                    CopyMemory(ref _ComInfo.Bufs, i, num, 1);
                     i++;
-                    wrkshort = 0;
-                    CopyMemory(ref _ComInfo.Bufs, i, wrkshort, 1);
+                    CopyMemory(ref _ComInfo.Bufs, i, 0, 1);
                     i++;
 
                     for (int x = 0; x < num; x++)
@@ -2366,7 +2357,6 @@ namespace PLCLib
             System.Diagnostics.Stopwatch Stopwatch;
 
             int i, j;
-            Int16 wrkshort;
 
             if (SeparateDevice(Device, out p_DevTyp, out p_DevNum, out p_DevBit, true) == false)
             {
@@ -2431,8 +2421,7 @@ namespace PLCLib
                 // address, 2 for the count and 1 for the value.
                 siz = MakeHeaderAndCommandData(0x1401, 0x0001, 13, out j);
                 siz = SetSendBufForDeviceInfoBin(siz, p_DevTyp, p_DevNum);
-                wrkshort = (short)1;
-                CopyMemory(ref _ComInfo.Bufs, siz, wrkshort, 2);
+                CopyMemory(ref _ComInfo.Bufs, siz, 1, 2);
                 siz += 2;
                 if (fset)
                 {

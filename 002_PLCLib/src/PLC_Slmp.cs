@@ -395,8 +395,7 @@ namespace PLCLib
 
                     BufIdx = Idx;
                     BufIdx = SetSendBufForDeviceInfoBin(BufIdx, DevTyp, DevNum);
-                    short tempVar = (short)TmpLen;
-                    CopyMemory( ref _ComInfo.Bufs, BufIdx, tempVar, 2 );
+                    CopyMemory( ref _ComInfo.Bufs, BufIdx, TmpLen, 2 );
                     BufIdx += 2;
 
                     if( (res = SendData(BufIdx)) != 0 )
@@ -590,12 +589,10 @@ namespace PLCLib
 
                     // The binary length is the 14 fixed bytes plus 2 per word. For example, 960
                     // words gives 14 + 1920 = 1934.
-                    short tempVar = (short)(DEV_LTS + (short)(TmpLen * 2));
-                    CopyMemory( ref _ComInfo.Bufs, DataLenIdx, tempVar, 2 );
+                    CopyMemory( ref _ComInfo.Bufs, DataLenIdx, DEV_LTS + (TmpLen * 2), 2 );
                     BufIdx = Idx;
                     BufIdx = SetSendBufForDeviceInfoBin(BufIdx, DevTyp, DevNum);
-                    tempVar = (short)TmpLen;
-                    CopyMemory( ref _ComInfo.Bufs, BufIdx, tempVar, 2 );
+                    CopyMemory( ref _ComInfo.Bufs, BufIdx, TmpLen, 2 );
                     BufIdx += 2;
 
                     for( i = 0; i < TmpLen; i++ )
@@ -968,14 +965,11 @@ namespace PLCLib
                     }
                     // The binary length is 6 fixed bytes plus the two 1-byte counts, which makes
                     // 8, plus 6 bytes per address.
-                    short tempVar = (short)(8 + (TmpLen * 6));
-                    CopyMemory( ref _ComInfo.Bufs, DataLenIdx, tempVar, 2 );
+                    CopyMemory( ref _ComInfo.Bufs, DataLenIdx, 8 + (TmpLen * 6), 2 );
                     BufIdx = Idx;
-                    tempVar = (short)TmpLen;
-                    CopyMemory( ref _ComInfo.Bufs, BufIdx, tempVar, 1 );
+                    CopyMemory( ref _ComInfo.Bufs, BufIdx, TmpLen, 1 );
                     BufIdx++;
-                    tempVar = 0;
-                    CopyMemory( ref _ComInfo.Bufs, BufIdx, tempVar, 1 );
+                    CopyMemory( ref _ComInfo.Bufs, BufIdx, 0, 1 );
                     BufIdx++;
 
                     for (i = 0; i < TmpLen; i++)
@@ -1155,14 +1149,11 @@ namespace PLCLib
                     }
                     // The binary length is 8 fixed bytes plus 8 per entry: 6 for the address and 2
                     // for the value.
-                    short tempVar = (short)(8 + (TmpLen * 8));
-                    CopyMemory( ref _ComInfo.Bufs, DataLenIdx, tempVar, 2 );
+                    CopyMemory( ref _ComInfo.Bufs, DataLenIdx, 8 + (TmpLen * 8), 2 );
                     BufIdx = Idx;
-                    tempVar = (short)TmpLen;
-                    CopyMemory( ref _ComInfo.Bufs, BufIdx, tempVar, 1 );
+                    CopyMemory( ref _ComInfo.Bufs, BufIdx, TmpLen, 1 );
                     BufIdx++;
-                    tempVar = 0;
-                    CopyMemory( ref _ComInfo.Bufs, BufIdx, tempVar, 1 );
+                    CopyMemory( ref _ComInfo.Bufs, BufIdx, 0, 1 );
                     BufIdx++;
 
                     for (i = 0; i < TmpLen; i++)
@@ -2701,8 +2692,7 @@ namespace PLCLib
                 // value byte, which makes 15. DEV_LTC is used here only for its value, 15.
                 Idx = MakeHeaderAndCommandData(0x1401, 0x0003, DEV_LTC, out DataLenIdx);
                 Idx = SetSendBufForDeviceInfoBin(Idx, DevTyp, DevNum);
-                short tempVar = 1;
-                CopyMemory( ref _ComInfo.Bufs, Idx, tempVar, 2 );
+                CopyMemory( ref _ComInfo.Bufs, Idx, 1, 2 );
                 Idx += 2;
                 // One point is packed into a byte. On is sent as 0x10 and off as 0x00.
                 if( fset )
