@@ -1034,9 +1034,9 @@ namespace PLCLib
                 fTC = false
             };
             devList.Add(devInfo);
-            // The loop runs from 0 to DEV_BIT_E10 (24), so 25 banks are listed, named E0 to E18 in
+            // The loop runs from 0 to 0x18, so 25 banks are listed, named E0 to E18 in
             // hexadecimal to match the "_" form SeparateDevice accepts.
-            for (int i = 0; i <= DEV_BIT_E10; i++)
+            for (int i = 0; i <= 0x18; i++)
             {
                 // Bank names are hexadecimal because SeparateDevice parses the bank with HexNumber
                 // and RemakeDevice prints it with "X".
@@ -1305,7 +1305,7 @@ namespace PLCLib
                 {
                     // ビットデバイス
                     // ビット桁を範囲チェック
-                    if ((BitNum < 0) || (BitNum > DEV_BIT_E7))
+                    if ((BitNum < 0) || (BitNum > 15))
                     {
                         return false;
                     }
@@ -1456,9 +1456,9 @@ namespace PLCLib
             // 16-31 -> 1.00-1.15
             if (devTyp < DEV_WORD_IO)
             {
-                // DEV_BIT_E8 equals 16 and is used as bits per word, so a word offset of 2 becomes
-                // 32 bits and W10.03 turns into W012.03.
-                Offset *= DEV_BIT_E8;
+                // A word is 16 bits, so a word offset of 2 becomes 32 bits and W10.03 turns into
+                // W012.03.
+                Offset *= 16;
             }
             return RemakeDevice(devTyp, devNum, bitNum, Offset);
         }
@@ -1661,9 +1661,9 @@ namespace PLCLib
             // ビット桁
             if ((typ < DEV_WORD_IO) && (typ != DEV_BIT_T) && (typ != DEV_BIT_C))
             {
-                // Masking with DEV_BIT_E7 (15) keeps the bit index within 0 to 15 before it goes
-                // into the single bit byte.
-                _ComInfo.Bufs[idx] = (byte)(bit & DEV_BIT_E7);
+                // Masking with 0x0F keeps the bit index within 0 to 15 before it goes into the
+                // single bit byte.
+                _ComInfo.Bufs[idx] = (byte)(bit & 0x0F);
             }
             else
             {
@@ -2098,17 +2098,17 @@ namespace PLCLib
             {
                 if (MIN_DEV_BIT <= DevTyp && DevTyp <= MAX_DEV_BIT)
                 {
-                    // DEV_BIT_E8 (16) is bits per word: W10.14 with offset 5 gives 19, which is
-                    // one word and bit 3, so W011.03.
-                    work = (BitNum + Offset) / DEV_BIT_E8;
-                    int bit = (BitNum + Offset) % DEV_BIT_E8;
+                    // A word is 16 bits: W10.14 with offset 5 gives 19, which is one word and bit 3,
+                    // so W011.03.
+                    work = (BitNum + Offset) / 16;
+                    int bit = (BitNum + Offset) % 16;
                     // C# division truncates toward zero, so a negative remainder is moved down one
                     // word; W10.00 with offset -1 gives -1/16 = 0 and -1%16 = -1, which becomes
                     // W009.15.
                     if (bit < 0)
                     {
                         work--;
-                        bit += DEV_BIT_E8;
+                        bit += 16;
                     }
                     work += DevNum;
                     if ((work < 0))

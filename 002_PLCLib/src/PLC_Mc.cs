@@ -225,11 +225,10 @@ namespace PLCLib
 
             if (IsAscii)
             {
-                // DEV_DY is 24 here and is used as the ASCII request length. After the length
-                // field come CPU timer (4), command (4), subcommand (4), device (8) and count (4),
-                // which total 24. This stays the same for every chunk, so the header is built
-                // once.
-                NumIdx = MakeHeaderAndCommandData(0x0401, 0x0000, DEV_DY, out int _);
+                // After the length field come CPU timer (4), command (4), subcommand (4), device
+                // (8) and count (4), so the ASCII request length is 24. This stays the same for
+                // every chunk, so the header is built once.
+                NumIdx = MakeHeaderAndCommandData(0x0401, 0x0000, 24, out int _);
 
                 buf = 0;
                 while (size > 0)
@@ -318,9 +317,9 @@ namespace PLCLib
             }
             else
             {
-                // DEV_TC is 12 here and is used as the binary request length: CPU timer 2, command
-                // 2, subcommand 2, device 4 and count 2.
-                NumIdx = MakeHeaderAndCommandData(0x0401, 0x0000, DEV_TC, out int _);
+                // The binary request length is 12: CPU timer 2, command 2, subcommand 2, device 4
+                // and count 2.
+                NumIdx = MakeHeaderAndCommandData(0x0401, 0x0000, 12, out int _);
 
                 buf = 0;
                 while (size > 0)
@@ -477,9 +476,9 @@ namespace PLCLib
                         SendNum = SendSize;
                     }
 
-                    // The ASCII request length is the 24 fixed characters (DEV_DY) plus 4 per
+                    // The ASCII request length is the 24 fixed characters plus 4 per
                     // word. For example, 10 words give 24 + 40 = 64.
-                    SetSendBufForDataInfoAsc(DataLenIdx, (short)(DEV_DY + (SendNum * 4)));
+                    SetSendBufForDataInfoAsc(DataLenIdx, (short)(24 + (SendNum * 4)));
 
                     SendRet = NumIdx;
                     SendRet = SetSendBufForDeviceInfoAsc(SendRet, DevTyp, DevNum, dt.fHex);
@@ -549,9 +548,9 @@ namespace PLCLib
                         SendNum = SendSize;
                     }
 
-                    // The binary request length is the 12 fixed bytes (DEV_TC) plus 2 per word.
+                    // The binary request length is the 12 fixed bytes plus 2 per word.
                     // For example, 10 words give 32.
-                    CopyMemory(ref _ComInfo.Bufs, DataLenIdx, DEV_TC + (SendNum * 2), 2);
+                    CopyMemory(ref _ComInfo.Bufs, DataLenIdx, 12 + (SendNum * 2), 2);
 
                     SendRet = NumIdx;
                     SendRet = SetSendBufForDeviceInfoBin(SendRet, DevTyp, DevNum);
@@ -900,10 +899,10 @@ namespace PLCLib
                         SendNum = SendSize;
                     }
 
-                    // The ASCII request length is 16 fixed characters (DEV_SN is 16): timer 4,
+                    // The ASCII request length is 16 fixed characters: timer 4,
                     // command 4, subcommand 4, and word and double-word counts of 2 each. Each
                     // device adds 8. For example, 5 devices give 56.
-                    SetSendBufForDataInfoAsc(DataLenIdx, (short)(DEV_SN + (SendNum * 8)));
+                    SetSendBufForDataInfoAsc(DataLenIdx, (short)(16 + (SendNum * 8)));
 
                     TmpPtr = NumIdx;
                     // The count fields are one byte each, so SendNum must stay at or below 255.
@@ -1097,8 +1096,7 @@ namespace PLCLib
                     return RET_DEVICE_CODE_ERROR;
                 }
             }
-            // Sets the largest number of entries per request: 160, 80, or 10 for SizeType 2 (DEV_W
-            // is 10).
+            // Sets the largest number of entries per request: 160, 80, or 10 for SizeType 2.
             switch (SizeType)
             {
                 case 0:
@@ -1108,7 +1106,7 @@ namespace PLCLib
                     SendSize = 80;
                     break;
                 case 2:
-                    SendSize = DEV_W;
+                    SendSize = 10;
                     break;
                 default:
                     SendSize = 160;
@@ -1137,8 +1135,8 @@ namespace PLCLib
                     }
 
                     // Each ASCII entry is an 8-character device plus a 4-character value, which is
-                    // 12 characters (DEV_TC is 12). With 16 fixed characters, 3 entries give 52.
-                    SetSendBufForDataInfoAsc(DataLenIdx, (short)(DEV_SN + (SendNum * DEV_TC)));
+                    // 12 characters. With 16 fixed characters, 3 entries give 52.
+                    SetSendBufForDataInfoAsc(DataLenIdx, (short)(16 + (SendNum * 12)));
 
                     TmpPtr = NumIdx;
                     TmpPtr = SetSendBufForDataInfoAsc(TmpPtr, (short)SendNum, true);
@@ -2181,7 +2179,7 @@ namespace PLCLib
 
         /// <summary>
         /// Word registers qualify without a suffix. A bit device qualifies only when its number is
-        /// a multiple of 16 (DEV_SC is 15, so the low four bits must be zero), because only then
+        /// a multiple of 16 (the low four bits must be zero), because only then
         /// does it start a packed word. For example, M32 qualifies and M33 does not. An unparseable
         /// address gives false.
         /// </summary>
@@ -2212,7 +2210,7 @@ namespace PLCLib
 
                     default:
                         {
-                            if ((DevNum & DEV_SC) == 0)
+                            if ((DevNum & 0x0F) == 0)
                             {
                                 return true;
                             }
@@ -2241,7 +2239,7 @@ namespace PLCLib
 
         /// <summary>
         /// As RemakeDevice, but Offset counts words. For bit devices and register bits each word is
-        /// 16 points (DEV_SN is 16), so M0 with offset 2 becomes M00032 and D100.3 becomes D00102.3.
+        /// 16 points, so M0 with offset 2 becomes M00032 and D100.3 becomes D00102.3.
         /// </summary>
         public override string RemakeDeviceWord(string Device, int Offset)
         {
@@ -2411,9 +2409,9 @@ namespace PLCLib
                 // station (2), request length (4), CPU check time (4), command (4) and subcommand
                 // (4). That is 30 characters, so data starts at index 30.
                 string cmd_str = "5000" + NetworkNumber.ToString("X2") + PCNumber.ToString("X2") + ReqUnitIONumber.ToString("X4") + ReqUnitStnNumber.ToString("X2") + ReqLen.ToString("X4") + CPUCheckTime.ToString("X4") + Cmd.ToString("X4") + SubCmd.ToString("X4");
-                // DEV_SS is 14. The length field comes after "5000" (4) plus 2+2+4+2 route
-                // characters, so callers can patch it in place.
-                DataLenIdx = DEV_SS;
+                // The length field comes after "5000" (4) plus 2+2+4+2 route characters, at 14,
+                // so callers can patch it in place.
+                DataLenIdx = 14;
                 MakeHeaderAndCommandData = cmd_str.Length;
                 for (var s = 0; s < cmd_str.Length; s++)
                 {
@@ -2548,10 +2546,10 @@ namespace PLCLib
             {
                 if (IsAscii)
                 {
-                    // The shortest ASCII reply is 22 characters (DEV_S is 22). That is "D000" (4),
+                    // The shortest ASCII reply is 22 characters. That is "D000" (4),
                     // the route fields (10), the length field (4) and the end code (4). Anything
                     // shorter cannot hold an end code, so indexing stops here.
-                    if (RecvLen < DEV_S)
+                    if (RecvLen < 22)
                     {
                         return RET_RECV_LENGTH_ERROR;
                     }
@@ -2564,9 +2562,9 @@ namespace PLCLib
                     }
 
                     tmp_idx += 4;
-                    // DEV_W is 10 here. It skips network (2), PC (2), request I/O (4) and station
-                    // (2) to reach the length field at character 14.
-                    tmp_idx += DEV_W;
+                    // Skips network (2), PC (2), request I/O (4) and station (2) to reach the length
+                    // field at character 14.
+                    tmp_idx += 10;
                     var buf = (char)_ComInfo.Bufr[tmp_idx];
                     var bufStr = buf.ToString();
                     buf = (char)_ComInfo.Bufr[tmp_idx + 1];
@@ -2600,9 +2598,9 @@ namespace PLCLib
                 else
                 {
                     short tmpEndCode = 0;
-                    // The shortest binary reply is 11 bytes (DEV_TS is 11). That is the 2-byte
+                    // The shortest binary reply is 11 bytes. That is the 2-byte
                     // subheader, 5 route bytes, the 2-byte length and the 2-byte end code.
-                    if (RecvLen < DEV_TS)
+                    if (RecvLen < 11)
                     {
                         return RET_RECV_LENGTH_ERROR;
                     }
@@ -2680,9 +2678,9 @@ namespace PLCLib
             int ResLen;
             if (IsAscii)
             {
-                // DEV_Z is 25 here: the 24 fixed ASCII characters plus one character for the point
-                // value.
-                tmpPtr = MakeHeaderAndCommandData(0x1401, 0x0001, DEV_Z, out int _);
+                // The request length is 25: the 24 fixed ASCII characters plus one character for
+                // the point value.
+                tmpPtr = MakeHeaderAndCommandData(0x1401, 0x0001, 25, out int _);
                 tmpPtr = SetSendBufForDeviceInfoAsc(tmpPtr, DevTyp, DevNum, dt.fHex);
                 tmpPtr = SetSendBufForDataInfoAsc(tmpPtr, 1);
                 if (fset)
@@ -2729,8 +2727,9 @@ namespace PLCLib
             }
             else
             {
-                // DEV_TN is 13 here: the 12 fixed binary bytes plus one byte for the point value.
-                tmpPtr = MakeHeaderAndCommandData(0x1401, 0x0001, DEV_TN, out int _);
+                // The request length is 13: the 12 fixed binary bytes plus one byte for the point
+                // value.
+                tmpPtr = MakeHeaderAndCommandData(0x1401, 0x0001, 13, out int _);
                 tmpPtr = SetSendBufForDeviceInfoBin(tmpPtr, DevTyp, DevNum);
                 tmp = 1;
                 CopyMemory(ref _ComInfo.Bufs, tmpPtr, tmp, 2);
@@ -2738,9 +2737,9 @@ namespace PLCLib
                 if (fset)
                 {
                     // In binary bit mode a byte carries two points in its two nibbles, and the
-                    // first point is the upper one. 0x10 (DEV_SN is 16) turns on the single point
+                    // first point is the upper one. 0x10 turns on the single point
                     // sent.
-                    _ComInfo.Bufs[tmpPtr] = DEV_SN;
+                    _ComInfo.Bufs[tmpPtr] = 0x10;
                 }
                 else
                 {
@@ -2984,15 +2983,15 @@ namespace PLCLib
             {
                 // Bit offsets carry every 16 bits. For example, D100.F + 3 gives 18 bits, which is
                 // word +1 and bit 2, so the result is D00101.2.
-                TmpNum = (BitNum + Offset) / DEV_SN;
-                var tmpBitNum = (BitNum + Offset) % DEV_SN;
+                TmpNum = (BitNum + Offset) / 16;
+                var tmpBitNum = (BitNum + Offset) % 16;
                 // C# remainder keeps the sign of the dividend, so a negative bit borrows a word.
                 // For example, D100.2 − 5 gives −3, which becomes word −1 and bit 13, so the
                 // result is D00099.D.
                 if (tmpBitNum < 0)
                 {
                     TmpNum--;
-                    tmpBitNum += DEV_SN;
+                    tmpBitNum += 16;
                 }
 
                 TmpNum += DevNum;

@@ -1336,11 +1336,11 @@ namespace PLCLib
             for (int i = 0; i < wofs; i++)
             {
                 s += 16;
-                // 65 is ACC_DATA_SIZE + 1, so the wrap happens when the point leaves the 1..64
-                // range that SeparateDevice accepts.
+                // The wrap happens when the point leaves the 1..64 range that SeparateDevice
+                // accepts.
                 if (s >= 65)
                 {
-                    s -= ACC_DATA_SIZE;
+                    s -= 64;
                     t++;
                     if (t > 16)
                     {

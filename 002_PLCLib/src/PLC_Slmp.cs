@@ -295,10 +295,9 @@ namespace PLCLib
             if( IsAscii )
             {
                 // The ASCII request data after the header is 28 characters: CPU check (4), command
-                // (4), sub-command (4), device (4 + 8) and count (4). DEV_LCN is used here only
-                // for its value, 28. That length is the same for every chunk, so the header is
-                // built once.
-                Idx = MakeHeaderAndCommandData(0x0401, 0x0002, DEV_LCN, out DataLenIdx);
+                // (4), sub-command (4), device (4 + 8) and count (4). That length is the same for
+                // every chunk, so the header is built once.
+                Idx = MakeHeaderAndCommandData(0x0401, 0x0002, 28, out DataLenIdx);
                 int DataIdx = 0;
                 while( size > 0 )
                 {
@@ -364,14 +363,13 @@ namespace PLCLib
                     }
                     // Word devices advance by one address per word. Bit devices advance by 16
                     // points per word. For example, reading 960 words from M0 continues at M15360.
-                    // DEV_LTN is used here only for its value, 16.
                     if( DevType.fWordDev )
                     {
                         DevNum += TmpLen;
                     }
                     else
                     {
-                        DevNum += (TmpLen * DEV_LTN);
+                        DevNum += (TmpLen * 16);
                     }
                     size -= TmpLen;
                 }
@@ -379,8 +377,8 @@ namespace PLCLib
             else
             {
                 // The binary request data is 14 bytes: CPU check (2), command (2), sub-command
-                // (2), device (6) and count (2). DEV_LTS is used here only for its value, 14.
-                Idx = MakeHeaderAndCommandData(0x0401, 0x0002, DEV_LTS, out DataLenIdx);
+                // (2), device (6) and count (2).
+                Idx = MakeHeaderAndCommandData(0x0401, 0x0002, 14, out DataLenIdx);
                 int DataIdx = 0;
                 while ( size > 0 )
                 {
@@ -445,7 +443,7 @@ namespace PLCLib
                     }
                     else
                     {
-                        DevNum += (TmpLen * DEV_LTN);
+                        DevNum += (TmpLen * 16);
                     }
                     size -= TmpLen;
                 }
@@ -523,7 +521,7 @@ namespace PLCLib
 
                     // The ASCII length is the 28 fixed characters plus 4 per word. For example,
                     // 960 words gives 28 + 3840 = 3868.
-                    SetSendBufForDataInfoAsc( DataLenIdx, (short)(DEV_LCN + (TmpLen * 4)) );
+                    SetSendBufForDataInfoAsc( DataLenIdx, (short)(28 + (TmpLen * 4)) );
 
                     BufIdx = Idx;
                     BufIdx = SetSendBufForDeviceInfoAsc(BufIdx, DevTyp, DevNum, DevType.fHex);
@@ -568,7 +566,7 @@ namespace PLCLib
                     }
                     else
                     {
-                        DevNum += (TmpLen * DEV_LTN);
+                        DevNum += (TmpLen * 16);
                     }
                     size -= TmpLen;
                 }
@@ -589,7 +587,7 @@ namespace PLCLib
 
                     // The binary length is the 14 fixed bytes plus 2 per word. For example, 960
                     // words gives 14 + 1920 = 1934.
-                    CopyMemory( ref _ComInfo.Bufs, DataLenIdx, DEV_LTS + (TmpLen * 2), 2 );
+                    CopyMemory( ref _ComInfo.Bufs, DataLenIdx, 14 + (TmpLen * 2), 2 );
                     BufIdx = Idx;
                     BufIdx = SetSendBufForDeviceInfoBin(BufIdx, DevTyp, DevNum);
                     CopyMemory( ref _ComInfo.Bufs, BufIdx, TmpLen, 2 );
@@ -635,7 +633,7 @@ namespace PLCLib
                     }
                     else
                     {
-                        DevNum += (TmpLen * DEV_LTN);
+                        DevNum += (TmpLen * 16);
                     }
                     size -= TmpLen;
                 }
@@ -779,8 +777,8 @@ namespace PLCLib
             {
                 // Rounds the point number down to a multiple of 16 so the read word holds the
                 // target point. For example, M21 reads the word at M16, and Shift is 5.
-                DevW = RemakeDevice( DevTyp, DevNum & (~(DEV_LTN - 1)), BitNum, 0 );
-                Shift = DevNum & (DEV_LTN - 1);
+                DevW = RemakeDevice( DevTyp, DevNum & (~0x0F), BitNum, 0 );
+                Shift = DevNum & 0x0F;
                 DataRd = new short[1];
                 if( (res = ReadDeviceBlock(DevW, 1, ref DataRd)) != 0 )
                 {
@@ -890,9 +888,8 @@ namespace PLCLib
 
                     // The ASCII length is 12 fixed characters plus the two 2-character counts,
                     // which makes 16, plus 12 characters per address. For example, 96 addresses
-                    // gives 16 + 1152 = 1168. DEV_LTN and DEV_TC are used here only for their
-                    // values, 16 and 12.
-                    SetSendBufForDataInfoAsc(DataLenIdx, (short)(DEV_LTN + (TmpLen * DEV_TC)));
+                    // gives 16 + 1152 = 1168.
+                    SetSendBufForDataInfoAsc(DataLenIdx, (short)(16 + (TmpLen * 12)));
                     BufIdx = Idx;
                     // The word-access count is sent as 2 hex characters, and the double-word count
                     // after it is always 0.
@@ -1092,7 +1089,7 @@ namespace PLCLib
 
                     // The ASCII length is 16 fixed characters plus 16 per entry: 12 for the
                     // address and 4 for the value. For example, 80 entries gives 16 + 1280 = 1296.
-                    SetSendBufForDataInfoAsc(DataLenIdx, (short)(DEV_LTN + (TmpLen * DEV_LTN)));
+                    SetSendBufForDataInfoAsc(DataLenIdx, (short)(16 + (TmpLen * 16)));
                     BufIdx = Idx;
                     BufIdx = SetSendBufForDataInfoAsc(BufIdx, (short)TmpLen, true);
                     BufIdx = SetSendBufForDataInfoAsc(BufIdx, (short)0, true);
@@ -2044,9 +2041,9 @@ namespace PLCLib
                             if( fBitDevice )
                             {
                                 // The bit suffix is hex and must be 0..15. For example, "D100.F"
-                                // gives bit 15. DEV_LTC is used here only for its value, 15.
+                                // gives bit 15.
                                 BitNum = int.Parse(list[1], NumberStyles.HexNumber);
-                                if( 0 > BitNum || BitNum > DEV_LTC )
+                                if( 0 > BitNum || BitNum > 15 )
                                 {
                                     return false;
                                 }
@@ -2203,7 +2200,7 @@ namespace PLCLib
                         }
                         break;
                     default:
-                        if( (DevNum & (DEV_LTN - 1)) == 0 )
+                        if( (DevNum & 0x0F) == 0 )
                         {
                             return true;
                         }
@@ -2272,7 +2269,7 @@ namespace PLCLib
             DevType = JudgeDeviceType(DevTyp, DevNum, BitNum);
             if( DevType.fBitDev )
             {
-                DevNum &= ~(DEV_LTN - 1);
+                DevNum &= ~0x0F;
             }
             else
             {
@@ -2313,7 +2310,7 @@ namespace PLCLib
             }
             if( DevType.fBitDev )
             {
-                return (0x1 << (DevNum & (DEV_LTN - 1)));
+                return (0x1 << (DevNum & 0x0F));
             }
             return 0x1;
         }
@@ -2411,9 +2408,8 @@ namespace PLCLib
                         CPUCheckTime.ToString("X4") +
                         Cmd.ToString("X4") +
                         SubCmd.ToString("X4");
-                // The request-length field begins after 4+2+2+4+2 = 14 header characters, which is
-                // why DEV_LTS (14) is used here as an offset.
-                DataLenIdx = DEV_LTS;
+                // The request-length field begins after 4+2+2+4+2 = 14 header characters.
+                DataLenIdx = 14;
                 Idx = strDev.Length;
                 for (int i = 0; i < strDev.Length; i++)
                 {
@@ -2530,9 +2526,8 @@ namespace PLCLib
                 if( IsAscii )
                 {
                     // An ASCII reply needs at least 22 characters: "D000", 10 routing characters,
-                    // a 4-character length and a 4-character end code. DEV_LSTN is used here only
-                    // for its value, 22.
-                    if( RecvLen < DEV_LSTN )
+                    // a 4-character length and a 4-character end code.
+                    if( RecvLen < 22 )
                     {
                         return RET_RECV_LENGTH_ERROR;
                     }
@@ -2543,8 +2538,8 @@ namespace PLCLib
                     }
                     Idx += 4;
 
-                    // Skips the 10 routing characters. DEV_W is used here only for its value, 10.
-                    Idx += DEV_W;
+                    // Skips the 10 routing characters.
+                    Idx += 10;
                     strDat = ((char)_ComInfo.Bufr[Idx]).ToString() +
                              ((char)_ComInfo.Bufr[Idx + 1]).ToString() +
                              ((char)_ComInfo.Bufr[Idx + 2]).ToString() +
@@ -2570,9 +2565,8 @@ namespace PLCLib
                 {
                     short TmpDat = 0;
                     // A binary reply needs at least 11 bytes: the 2-byte subheader, 5 routing
-                    // bytes, a 2-byte length and a 2-byte end code. DEV_TS is used here only for
-                    // its value, 11.
-                    if( RecvLen < DEV_TS )
+                    // bytes, a 2-byte length and a 2-byte end code.
+                    if( RecvLen < 11 )
                     {
                         return RET_RECV_LENGTH_ERROR;
                     }
@@ -2645,8 +2639,8 @@ namespace PLCLib
             if( IsAscii )
             {
                 // The ASCII length is 12 fixed characters plus 12 for the address, 4 for the count
-                // and 1 for the value, which makes 29. DEV_SB is used here only for its value, 29.
-                Idx = MakeHeaderAndCommandData(0x1401, 0x0003, DEV_SB, out DataLenIdx);
+                // and 1 for the value, which makes 29.
+                Idx = MakeHeaderAndCommandData(0x1401, 0x0003, 29, out DataLenIdx);
                 Idx = SetSendBufForDeviceInfoAsc(Idx, DevTyp, DevNum, DevType.fHex);
                 Idx = SetSendBufForDataInfoAsc(Idx, 1);
                 if( fset )
@@ -2689,8 +2683,8 @@ namespace PLCLib
             else
             {
                 // The binary length is 6 fixed bytes plus 6 for the address, 2 for the count and 1
-                // value byte, which makes 15. DEV_LTC is used here only for its value, 15.
-                Idx = MakeHeaderAndCommandData(0x1401, 0x0003, DEV_LTC, out DataLenIdx);
+                // value byte, which makes 15.
+                Idx = MakeHeaderAndCommandData(0x1401, 0x0003, 15, out DataLenIdx);
                 Idx = SetSendBufForDeviceInfoBin(Idx, DevTyp, DevNum);
                 CopyMemory( ref _ComInfo.Bufs, Idx, 1, 2 );
                 Idx += 2;
@@ -2840,15 +2834,15 @@ namespace PLCLib
                 // For a word bit, Offset counts in bits and carries into the word number. For
                 // example, D100.F with Offset 3 gives 18, which is one word plus bit 2, so
                 // D00101.2.
-                WordOffset = (BitNum + Offset) / DEV_LTN;
-                BitOffset = (BitNum + Offset) % DEV_LTN;
+                WordOffset = (BitNum + Offset) / 16;
+                BitOffset = (BitNum + Offset) % 16;
                 // C# division truncates toward zero, so a negative remainder is moved into the
                 // previous word. For example, bit 1 with Offset -3 gives -2, which becomes word -1
                 // and bit 14.
                 if( BitOffset < 0 )
                 {
                     WordOffset -= 1;
-                    BitOffset += DEV_LTN;
+                    BitOffset += 16;
                 }
                 WordOffset += DevNum;
                 if( WordOffset < 0 )
