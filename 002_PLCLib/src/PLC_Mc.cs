@@ -1676,10 +1676,9 @@ namespace PLCLib
                         {
                             {
                                 DevTyp = DEV_X;
-                                var strVariablehyphen = s[0];
                                 // X, Y, B, W, DX, DY, SB and SW numbers are hex, so "X1A" is point
                                 // 26. The other families are decimal, so "M1A" fails to parse.
-                                DevNum = int.Parse(strVariablehyphen.Substring(1), System.Globalization.NumberStyles.HexNumber);
+                                DevNum = int.Parse(s[0].Substring(1), System.Globalization.NumberStyles.HexNumber);
                                 break;
                             }
                         }
@@ -1688,8 +1687,7 @@ namespace PLCLib
                         {
                             {
                                 DevTyp = DEV_Y;
-                                var strVariablehyphen1 = s[0];
-                                DevNum = int.Parse(strVariablehyphen1.Substring(1), System.Globalization.NumberStyles.HexNumber);
+                                DevNum = int.Parse(s[0].Substring(1), System.Globalization.NumberStyles.HexNumber);
                                 break;
                             }
                         }
@@ -1698,8 +1696,7 @@ namespace PLCLib
                         {
                             {
                                 DevTyp = DEV_M;
-                                var strVariablehyphen2 = s[0];
-                                DevNum = int.Parse(strVariablehyphen2.Substring(1));
+                                DevNum = int.Parse(s[0].Substring(1));
                                 break;
                             }
                         }
@@ -1708,8 +1705,7 @@ namespace PLCLib
                         {
                             {
                                 DevTyp = DEV_L;
-                                var strVariablehyphen3 = s[0];
-                                DevNum = int.Parse(strVariablehyphen3.Substring(1));
+                                DevNum = int.Parse(s[0].Substring(1));
                                 break;
                             }
                         }
@@ -1718,8 +1714,7 @@ namespace PLCLib
                         {
                             {
                                 DevTyp = DEV_F;
-                                var strVariablehyphen4 = s[0];
-                                DevNum = int.Parse(strVariablehyphen4.Substring(1));
+                                DevNum = int.Parse(s[0].Substring(1));
                                 break;
                             }
                         }
@@ -1728,8 +1723,7 @@ namespace PLCLib
                         {
                             {
                                 DevTyp = DEV_V;
-                                var strVariablehyphen5 = s[0];
-                                DevNum = int.Parse(strVariablehyphen5.Substring(1));
+                                DevNum = int.Parse(s[0].Substring(1));
                                 break;
                             }
                         }
@@ -1738,8 +1732,7 @@ namespace PLCLib
                         {
                             {
                                 DevTyp = DEV_B;
-                                var strVariablehyphen6 = s[0];
-                                DevNum = int.Parse(strVariablehyphen6.Substring(1), System.Globalization.NumberStyles.HexNumber);
+                                DevNum = int.Parse(s[0].Substring(1), System.Globalization.NumberStyles.HexNumber);
                                 break;
                             }
                         }
@@ -1748,8 +1741,7 @@ namespace PLCLib
                         {
                             {
                                 DevTyp = DEV_W;
-                                var strVariablehyphen7 = s[0];
-                                DevNum = int.Parse(strVariablehyphen7.Substring(1), System.Globalization.NumberStyles.HexNumber);
+                                DevNum = int.Parse(s[0].Substring(1), System.Globalization.NumberStyles.HexNumber);
                                 break;
                             }
                         }
@@ -1758,8 +1750,7 @@ namespace PLCLib
                         {
                             {
                                 DevTyp = DEV_R;
-                                var strVariablehyphen8 = s[0];
-                                DevNum = int.Parse(strVariablehyphen8.Substring(1));
+                                DevNum = int.Parse(s[0].Substring(1));
                                 break;
                             }
                         }
@@ -1775,8 +1766,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_DX;
-                                            var strVariablehyphen10 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen10.Substring(2), System.Globalization.NumberStyles.HexNumber);
+                                            DevNum = int.Parse(s[0].Substring(2), System.Globalization.NumberStyles.HexNumber);
                                             break;
                                         }
                                     }
@@ -1785,8 +1775,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_DY;
-                                            var strVariablehyphen11 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen11.Substring(2), System.Globalization.NumberStyles.HexNumber);
+                                            DevNum = int.Parse(s[0].Substring(2), System.Globalization.NumberStyles.HexNumber);
                                             break;
                                         }
                                     }
@@ -1795,8 +1784,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_D;
-                                            var strVariablehyphen12 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen12.Substring(1));
+                                            DevNum = int.Parse(s[0].Substring(1));
                                             break;
                                         }
                                     }
@@ -1813,8 +1801,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_TS;
-                                            var strVariablehyphen14 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen14.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -1823,8 +1810,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_TC;
-                                            var strVariablehyphen15 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen15.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -1833,8 +1819,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_TN;
-                                            var strVariablehyphen16 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen16.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -1845,8 +1830,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_TS;
-                                            var strVariablehyphen17 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen17.Substring(1));
+                                            DevNum = int.Parse(s[0].Substring(1));
                                             break;
                                         }
                                     }
@@ -1863,8 +1847,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_SM;
-                                            var strVariablehyphen19 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen19.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -1873,8 +1856,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_SD;
-                                            var strVariablehyphen20 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen20.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -1883,8 +1865,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_SS;
-                                            var strVariablehyphen21 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen21.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -1893,8 +1874,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_SC;
-                                            var strVariablehyphen22 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen22.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -1903,8 +1883,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_SN;
-                                            var strVariablehyphen23 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen23.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -1913,8 +1892,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_SB;
-                                            var strVariablehyphen24 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen24.Substring(2), System.Globalization.NumberStyles.HexNumber);
+                                            DevNum = int.Parse(s[0].Substring(2), System.Globalization.NumberStyles.HexNumber);
                                             break;
                                         }
                                     }
@@ -1923,8 +1901,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_SW;
-                                            var strVariablehyphen25 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen25.Substring(2), System.Globalization.NumberStyles.HexNumber);
+                                            DevNum = int.Parse(s[0].Substring(2), System.Globalization.NumberStyles.HexNumber);
                                             break;
                                         }
                                     }
@@ -1935,8 +1912,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_S;
-                                            var strVariablehyphen26 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen26.Substring(1));
+                                            DevNum = int.Parse(s[0].Substring(1));
                                             break;
                                         }
                                     }
@@ -1953,8 +1929,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_CS;
-                                            var strVariablehyphen28 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen28.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -1963,8 +1938,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_CC;
-                                            var strVariablehyphen29 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen29.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -1973,8 +1947,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_CN;
-                                            var strVariablehyphen30 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen30.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -1985,8 +1958,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_CS;
-                                            var strVariablehyphen31 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen31.Substring(1));
+                                            DevNum = int.Parse(s[0].Substring(1));
                                             break;
                                         }
                                     }
@@ -2003,8 +1975,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_ZR;
-                                            var strVariablehyphen33 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen33.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -2013,8 +1984,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_Z;
-                                            var strVariablehyphen34 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen34.Substring(2));
+                                            DevNum = int.Parse(s[0].Substring(2));
                                             break;
                                         }
                                     }
@@ -2024,8 +1994,7 @@ namespace PLCLib
                                     {
                                         {
                                             DevTyp = DEV_Z;
-                                            var strVariablehyphen35 = s[0];
-                                            DevNum = int.Parse(strVariablehyphen35.Substring(1));
+                                            DevNum = int.Parse(s[0].Substring(1));
                                             break;
                                         }
                                     }
@@ -2050,12 +2019,10 @@ namespace PLCLib
                 if (DEV_SM <= DevTyp & DevTyp <= DEV_ZR)
                 {
                     {
-                        var typ = DevTyp;
-                        int I = typ;
                         // Only SD, D, W, SW, R and ZR accept a ".n" bit suffix. The bit is one hex
                         // digit 0..F, so "D10.A" is bit 10. A suffix on any other family makes the
                         // whole address invalid.
-                        if (I == DEV_SD || I == DEV_D || I == DEV_W || I == DEV_SW || I == DEV_R || I == DEV_ZR)
+                        if (DevTyp == DEV_SD || DevTyp == DEV_D || DevTyp == DEV_W || DevTyp == DEV_SW || DevTyp == DEV_R || DevTyp == DEV_ZR)
                         {
                             if (bdev)
                             {
@@ -2402,7 +2369,7 @@ namespace PLCLib
             // Clears the whole buffer first, so bytes left over from a longer earlier request can
             // never follow a shorter one.
             Array.Clear(_ComInfo.Bufs, 0, _ComInfo.Bufs.Length);
-            int MakeHeaderAndCommandData;
+            int Idx;
             if (IsAscii)
             {
                 // The ASCII header is "5000", then network (2 hex), PC (2), request I/O (4),
@@ -2412,7 +2379,7 @@ namespace PLCLib
                 // The length field comes after "5000" (4) plus 2+2+4+2 route characters, at 14,
                 // so callers can patch it in place.
                 DataLenIdx = 14;
-                MakeHeaderAndCommandData = cmd_str.Length;
+                Idx = cmd_str.Length;
                 for (var s = 0; s < cmd_str.Length; s++)
                 {
                     _ComInfo.Bufs[s] = (byte)Strings.Asc(cmd_str.Substring(s, 1));
@@ -2420,36 +2387,35 @@ namespace PLCLib
             }
             else
             {
-                int MakeHeaderAndCommandDataIdx = 0;
+                Idx = 0;
                 // The binary subheader is 0x50 0x00. It is the binary form of the ASCII "5000".
                 _ComInfo.Bufs[0] = 80;
                 _ComInfo.Bufs[1] = 0;
-                MakeHeaderAndCommandDataIdx += 2;
+                Idx += 2;
                 // The binary route fields come from _RoutePrm, while the ASCII branch formats the
                 // public properties. The two must agree for both modes to address the same
                 // station.
-                CopyMemory(ref _ComInfo.Bufs, MakeHeaderAndCommandDataIdx, _RoutePrm.Network, 1);
-                MakeHeaderAndCommandDataIdx += 1;
-                CopyMemory(ref _ComInfo.Bufs, MakeHeaderAndCommandDataIdx, _RoutePrm.PC, 1);
-                MakeHeaderAndCommandDataIdx += 1;
-                CopyMemory(ref _ComInfo.Bufs, MakeHeaderAndCommandDataIdx, _RoutePrm.RequestIO, 2);
-                MakeHeaderAndCommandDataIdx += 2;
-                CopyMemory(ref _ComInfo.Bufs, MakeHeaderAndCommandDataIdx, _RoutePrm.RequestSTN, 1);
-                MakeHeaderAndCommandDataIdx += 1;
+                CopyMemory(ref _ComInfo.Bufs, Idx, _RoutePrm.Network, 1);
+                Idx += 1;
+                CopyMemory(ref _ComInfo.Bufs, Idx, _RoutePrm.PC, 1);
+                Idx += 1;
+                CopyMemory(ref _ComInfo.Bufs, Idx, _RoutePrm.RequestIO, 2);
+                Idx += 2;
+                CopyMemory(ref _ComInfo.Bufs, Idx, _RoutePrm.RequestSTN, 1);
+                Idx += 1;
                 // In binary the length field is at byte 7: subheader 2 plus network 1, PC 1, I/O 2
                 // and station 1. The header ends at byte 15.
-                DataLenIdx = MakeHeaderAndCommandDataIdx;
-                CopyMemory(ref _ComInfo.Bufs, MakeHeaderAndCommandDataIdx, ReqLen, 2);
-                MakeHeaderAndCommandDataIdx += 2;
-                CopyMemory(ref _ComInfo.Bufs, MakeHeaderAndCommandDataIdx, _RoutePrm.CPUCheck, 2);
-                MakeHeaderAndCommandDataIdx += 2;
-                CopyMemory(ref _ComInfo.Bufs, MakeHeaderAndCommandDataIdx, Cmd, 2);
-                MakeHeaderAndCommandDataIdx += 2;
-                CopyMemory(ref _ComInfo.Bufs, MakeHeaderAndCommandDataIdx, SubCmd, 2);
-                MakeHeaderAndCommandDataIdx += 2;
-                MakeHeaderAndCommandData = MakeHeaderAndCommandDataIdx;
+                DataLenIdx = Idx;
+                CopyMemory(ref _ComInfo.Bufs, Idx, ReqLen, 2);
+                Idx += 2;
+                CopyMemory(ref _ComInfo.Bufs, Idx, _RoutePrm.CPUCheck, 2);
+                Idx += 2;
+                CopyMemory(ref _ComInfo.Bufs, Idx, Cmd, 2);
+                Idx += 2;
+                CopyMemory(ref _ComInfo.Bufs, Idx, SubCmd, 2);
+                Idx += 2;
             }
-            return MakeHeaderAndCommandData;
+            return Idx;
         }
 
         /// <summary>
@@ -2565,27 +2531,19 @@ namespace PLCLib
                     // Skips network (2), PC (2), request I/O (4) and station (2) to reach the length
                     // field at character 14.
                     tmp_idx += 10;
-                    var buf = (char)_ComInfo.Bufr[tmp_idx];
-                    var bufStr = buf.ToString();
-                    buf = (char)_ComInfo.Bufr[tmp_idx + 1];
-                    var bufStr2 = buf.ToString();
-                    buf = (char)_ComInfo.Bufr[tmp_idx + 2];
-                    var bufStr3 = buf.ToString();
-                    buf = (char)_ComInfo.Bufr[tmp_idx + 3];
                     // The length field counts the end code as well as the data. Subtracting its 4
                     // characters leaves just the data. For example, a field of "000C" (12) means 8
                     // data characters, which is two words at 4 hex characters each.
-                    ResLen = short.Parse(bufStr + bufStr2 + bufStr3 + buf.ToString(), System.Globalization.NumberStyles.HexNumber) - 4;
+                    ResLen = short.Parse(((char)_ComInfo.Bufr[tmp_idx]).ToString() +
+                                         ((char)_ComInfo.Bufr[tmp_idx + 1]).ToString() +
+                                         ((char)_ComInfo.Bufr[tmp_idx + 2]).ToString() +
+                                         ((char)_ComInfo.Bufr[tmp_idx + 3]).ToString(), System.Globalization.NumberStyles.HexNumber) - 4;
                     tmp_idx += 4;
 
-                    buf = (char)_ComInfo.Bufr[tmp_idx];
-                    var bufStr4 = buf.ToString();
-                    buf = (char)_ComInfo.Bufr[tmp_idx + 1];
-                    var bufStr5 = buf.ToString();
-                    buf = (char)_ComInfo.Bufr[tmp_idx + 2];
-                    var bufStr6 = buf.ToString();
-                    buf = (char)_ComInfo.Bufr[tmp_idx + 3];
-                    EndCode = short.Parse(bufStr4 + bufStr5 + bufStr6 + buf.ToString(), System.Globalization.NumberStyles.HexNumber);
+                    EndCode = short.Parse(((char)_ComInfo.Bufr[tmp_idx]).ToString() +
+                                          ((char)_ComInfo.Bufr[tmp_idx + 1]).ToString() +
+                                          ((char)_ComInfo.Bufr[tmp_idx + 2]).ToString() +
+                                          ((char)_ComInfo.Bufr[tmp_idx + 3]).ToString(), System.Globalization.NumberStyles.HexNumber);
                     tmp_idx += 4;
 
                     // ResIdx is only set when bytes follow the end code. Write replies carry none,
@@ -2597,7 +2555,7 @@ namespace PLCLib
                 }
                 else
                 {
-                    short tmpEndCode = 0;
+                    short tmpValue = 0;
                     // The shortest binary reply is 11 bytes. That is the 2-byte
                     // subheader, 5 route bytes, the 2-byte length and the 2-byte end code.
                     if (RecvLen < 11)
@@ -2616,13 +2574,13 @@ namespace PLCLib
                     // Skips network (1), PC (1), request I/O (2) and station (1) to reach the
                     // length field at byte 7.
                     tmp_idx += 5;
-                    CopyMemory(ref tmpEndCode, _ComInfo.Bufr, tmp_idx);
+                    CopyMemory(ref tmpValue, _ComInfo.Bufr, tmp_idx);
                     // The binary length also includes the 2-byte end code. For example, a length
                     // of 6 leaves 4 data bytes, which is two words.
-                    ResLen = tmpEndCode - 2;
+                    ResLen = tmpValue - 2;
                     tmp_idx += 2;
-                    CopyMemory(ref tmpEndCode, _ComInfo.Bufr, tmp_idx);
-                    EndCode = tmpEndCode;
+                    CopyMemory(ref tmpValue, _ComInfo.Bufr, tmp_idx);
+                    EndCode = tmpValue;
                     tmp_idx += 2;
 
                     if (RecvLen > tmp_idx)
@@ -2793,7 +2751,7 @@ namespace PLCLib
         private static string RemakeDevice(int DevTyp, int DevNum, int BitNum, int Offset)
         {
             int TmpNum;
-            string RemakeDevice;
+            string ret;
             if (BitNum < 0)
             {
                 TmpNum = DevNum + Offset;
@@ -2805,179 +2763,179 @@ namespace PLCLib
                 {
                     case DEV_SM: // SM
                         {
-                            RemakeDevice = "SM" + TmpNum.ToString("D4");
+                            ret = "SM" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_SD: // SD
                         {
-                            RemakeDevice = "SD" + TmpNum.ToString("D4");
+                            ret = "SD" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_X: // X
                         {
-                            RemakeDevice = "X" + TmpNum.ToString("X4");
+                            ret = "X" + TmpNum.ToString("X4");
                             break;
                         }
 
                     case DEV_Y: // Y
                         {
-                            RemakeDevice = "Y" + TmpNum.ToString("X4");
+                            ret = "Y" + TmpNum.ToString("X4");
                             break;
                         }
 
                     case DEV_M: // M
                         {
-                            RemakeDevice = "M" + TmpNum.ToString("D5");
+                            ret = "M" + TmpNum.ToString("D5");
                             break;
                         }
 
                     case DEV_L: // L
                         {
-                            RemakeDevice = "L" + TmpNum.ToString("D4");
+                            ret = "L" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_F: // F
                         {
-                            RemakeDevice = "F" + TmpNum.ToString("D4");
+                            ret = "F" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_V: // V
                         {
-                            RemakeDevice = "V" + TmpNum.ToString("D4");
+                            ret = "V" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_B: // B
                         {
-                            RemakeDevice = "B" + TmpNum.ToString("X4");
+                            ret = "B" + TmpNum.ToString("X4");
                             break;
                         }
 
                     case DEV_D: // D
                         {
-                            RemakeDevice = "D" + TmpNum.ToString("D5");
+                            ret = "D" + TmpNum.ToString("D5");
                             break;
                         }
 
                     case DEV_W: // W
                         {
-                            RemakeDevice = "W" + TmpNum.ToString("X4");
+                            ret = "W" + TmpNum.ToString("X4");
                             break;
                         }
 
                     case DEV_TS: // TS
                         {
-                            RemakeDevice = "TS" + TmpNum.ToString("D4");
+                            ret = "TS" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_TC: // TC
                         {
-                            RemakeDevice = "TC" + TmpNum.ToString("D4");
+                            ret = "TC" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_TN: // TN
                         {
-                            RemakeDevice = "TN" + TmpNum.ToString("D4");
+                            ret = "TN" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_SS: // SS
                         {
-                            RemakeDevice = "SS" + TmpNum.ToString("D4");
+                            ret = "SS" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_SC: // SC
                         {
-                            RemakeDevice = "SC" + TmpNum.ToString("D4");
+                            ret = "SC" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_SN: // SN
                         {
-                            RemakeDevice = "SN" + TmpNum.ToString("D4");
+                            ret = "SN" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_CS: // CS
                         {
-                            RemakeDevice = "CS" + TmpNum.ToString("D4");
+                            ret = "CS" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_CC: // CC
                         {
-                            RemakeDevice = "CC" + TmpNum.ToString("D4");
+                            ret = "CC" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_CN: // CN
                         {
-                            RemakeDevice = "CN" + TmpNum.ToString("D4");
+                            ret = "CN" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_SB: // SB
                         {
-                            RemakeDevice = "SB" + TmpNum.ToString("X4");
+                            ret = "SB" + TmpNum.ToString("X4");
                             break;
                         }
 
                     case DEV_SW: // SW
                         {
-                            RemakeDevice = "SW" + TmpNum.ToString("X4");
+                            ret = "SW" + TmpNum.ToString("X4");
                             break;
                         }
 
                     case DEV_S: // S
                         {
-                            RemakeDevice = "S" + TmpNum.ToString("D4");
+                            ret = "S" + TmpNum.ToString("D4");
                             break;
                         }
 
                     case DEV_DX: // DX
                         {
-                            RemakeDevice = "DX" + TmpNum.ToString("X4");
+                            ret = "DX" + TmpNum.ToString("X4");
                             break;
                         }
 
                     case DEV_DY: // DY
                         {
-                            RemakeDevice = "DY" + TmpNum.ToString("X4");
+                            ret = "DY" + TmpNum.ToString("X4");
                             break;
                         }
 
                     case DEV_Z: // Z
                         {
-                            RemakeDevice = "Z" + TmpNum.ToString("D2");
+                            ret = "Z" + TmpNum.ToString("D2");
                             break;
                         }
 
                     case DEV_R: // R
                         {
-                            RemakeDevice = "R" + TmpNum.ToString("D5");
+                            ret = "R" + TmpNum.ToString("D5");
                             break;
                         }
 
                     case DEV_ZR: // ZR
                         {
-                            RemakeDevice = "ZR" + TmpNum.ToString("D6");
+                            ret = "ZR" + TmpNum.ToString("D6");
                             break;
                         }
 
                     default:
                         {
-                            RemakeDevice = "";
+                            ret = "";
                             break;
                         }
                 }
-                return RemakeDevice;
+                return ret;
             }
             else
             {
@@ -3006,47 +2964,47 @@ namespace PLCLib
                 {
                     case DEV_SD: // SD
                         {
-                            RemakeDevice = "SD" + TmpNum.ToString("D4") + "." + tmpBitNum.ToString("X");
+                            ret = "SD" + TmpNum.ToString("D4") + "." + tmpBitNum.ToString("X");
                             break;
                         }
 
                     case DEV_D: // D
                         {
-                            RemakeDevice = "D" + TmpNum.ToString("D5") + "." + tmpBitNum.ToString("X");
+                            ret = "D" + TmpNum.ToString("D5") + "." + tmpBitNum.ToString("X");
                             break;
                         }
 
                     case DEV_W: // W
                         {
-                            RemakeDevice = "W" + TmpNum.ToString("X4") + "." + tmpBitNum.ToString("X");
+                            ret = "W" + TmpNum.ToString("X4") + "." + tmpBitNum.ToString("X");
                             break;
                         }
 
                     case DEV_SW: // SW
                         {
-                            RemakeDevice = "SW" + TmpNum.ToString("X4") + "." + tmpBitNum.ToString("X");
+                            ret = "SW" + TmpNum.ToString("X4") + "." + tmpBitNum.ToString("X");
                             break;
                         }
 
                     case DEV_R: // R
                         {
-                            RemakeDevice = "R" + TmpNum.ToString("D5") + "." + tmpBitNum.ToString("X");
+                            ret = "R" + TmpNum.ToString("D5") + "." + tmpBitNum.ToString("X");
                             break;
                         }
 
                     case DEV_ZR: // ZR
                         {
-                            RemakeDevice = "ZR" + TmpNum.ToString("D6") + "." + tmpBitNum.ToString("X");
+                            ret = "ZR" + TmpNum.ToString("D6") + "." + tmpBitNum.ToString("X");
                             break;
                         }
 
                     default:
                         {
-                            RemakeDevice = "";
+                            ret = "";
                             break;
                         }
                 }
-                return RemakeDevice;
+                return ret;
             }
         }
 
@@ -3056,184 +3014,184 @@ namespace PLCLib
         /// </summary>
         private static string GetDeviceCodeAsc(int DevTyp)
         {
-            string GetDeviceCodeAsc;
+            string ret;
             switch (DevTyp)
             {
                 case DEV_SM: // SM
                     {
-                        GetDeviceCodeAsc = "SM";
+                        ret = "SM";
                         break;
                     }
 
                 case DEV_SD: // SD
                     {
-                        GetDeviceCodeAsc = "SD";
+                        ret = "SD";
                         break;
                     }
 
                 case DEV_X: // X
                     {
-                        GetDeviceCodeAsc = "X*";
+                        ret = "X*";
                         break;
                     }
 
                 case DEV_Y: // Y
                     {
-                        GetDeviceCodeAsc = "Y*";
+                        ret = "Y*";
                         break;
                     }
 
                 case DEV_M: // M
                     {
-                        GetDeviceCodeAsc = "M*";
+                        ret = "M*";
                         break;
                     }
 
                 case DEV_L: // L
                     {
-                        GetDeviceCodeAsc = "L*";
+                        ret = "L*";
                         break;
                     }
 
                 case DEV_F: // F
                     {
-                        GetDeviceCodeAsc = "F*";
+                        ret = "F*";
                         break;
                     }
 
                 case DEV_V: // V
                     {
-                        GetDeviceCodeAsc = "V*";
+                        ret = "V*";
                         break;
                     }
 
                 case DEV_B: // B
                     {
-                        GetDeviceCodeAsc = "B*";
+                        ret = "B*";
                         break;
                     }
 
                 case DEV_D: // D
                     {
-                        GetDeviceCodeAsc = "D*";
+                        ret = "D*";
                         break;
                     }
 
                 case DEV_W: // W
                     {
-                        GetDeviceCodeAsc = "W*";
+                        ret = "W*";
                         break;
                     }
 
                 case DEV_TS: // TS
                     {
-                        GetDeviceCodeAsc = "TS";
+                        ret = "TS";
                         break;
                     }
 
                 case DEV_TC: // TC
                     {
-                        GetDeviceCodeAsc = "TC";
+                        ret = "TC";
                         break;
                     }
 
                 case DEV_TN: // TN
                     {
-                        GetDeviceCodeAsc = "TN";
+                        ret = "TN";
                         break;
                     }
 
                 case DEV_SS: // SS
                     {
-                        GetDeviceCodeAsc = "SS";
+                        ret = "SS";
                         break;
                     }
 
                 case DEV_SC: // SC
                     {
-                        GetDeviceCodeAsc = "SC";
+                        ret = "SC";
                         break;
                     }
 
                 case DEV_SN: // SN
                     {
-                        GetDeviceCodeAsc = "SN";
+                        ret = "SN";
                         break;
                     }
 
                 case DEV_CS: // CS
                     {
-                        GetDeviceCodeAsc = "CS";
+                        ret = "CS";
                         break;
                     }
 
                 case DEV_CC: // CC
                     {
-                        GetDeviceCodeAsc = "CC";
+                        ret = "CC";
                         break;
                     }
 
                 case DEV_CN: // CN
                     {
-                        GetDeviceCodeAsc = "CN";
+                        ret = "CN";
                         break;
                     }
 
                 case DEV_SB: // SB
                     {
-                        GetDeviceCodeAsc = "SB";
+                        ret = "SB";
                         break;
                     }
 
                 case DEV_SW: // SW
                     {
-                        GetDeviceCodeAsc = "SW";
+                        ret = "SW";
                         break;
                     }
 
                 case DEV_S: // S
                     {
-                        GetDeviceCodeAsc = "S*";
+                        ret = "S*";
                         break;
                     }
 
                 case DEV_DX: // DX
                     {
-                        GetDeviceCodeAsc = "DX";
+                        ret = "DX";
                         break;
                     }
 
                 case DEV_DY: // DY
                     {
-                        GetDeviceCodeAsc = "DY";
+                        ret = "DY";
                         break;
                     }
 
                 case DEV_Z: // Z
                     {
-                        GetDeviceCodeAsc = "Z*";
+                        ret = "Z*";
                         break;
                     }
 
                 case DEV_R: // R
                     {
-                        GetDeviceCodeAsc = "R*";
+                        ret = "R*";
                         break;
                     }
 
                 case DEV_ZR: // ZR
                     {
-                        GetDeviceCodeAsc = "ZR";
+                        ret = "ZR";
                         break;
                     }
 
                 default:
                     {
-                        GetDeviceCodeAsc = "";
+                        ret = "";
                         break;
                     }
             }
-            return GetDeviceCodeAsc;
+            return ret;
         }
 
         /// <summary>
@@ -3242,184 +3200,184 @@ namespace PLCLib
         /// </summary>
         private static byte GetDeviceCodeBin(int DevTyp)
         {
-            byte GetDeviceCodeBin;
+            byte ret;
             switch (DevTyp)
             {
                 case DEV_SM: // SM
                     {
-                        GetDeviceCodeBin = 0x91;
+                        ret = 0x91;
                         break;
                     }
 
                 case DEV_SD: // SD
                     {
-                        GetDeviceCodeBin = 0xA9;
+                        ret = 0xA9;
                         break;
                     }
 
                 case DEV_X: // X
                     {
-                        GetDeviceCodeBin = 0x9C;
+                        ret = 0x9C;
                         break;
                     }
 
                 case DEV_Y: // Y
                     {
-                        GetDeviceCodeBin = 0x9D;
+                        ret = 0x9D;
                         break;
                     }
 
                 case DEV_M: // M
                     {
-                        GetDeviceCodeBin = 0x90;
+                        ret = 0x90;
                         break;
                     }
 
                 case DEV_L: // L
                     {
-                        GetDeviceCodeBin = 0x92;
+                        ret = 0x92;
                         break;
                     }
 
                 case DEV_F: // F
                     {
-                        GetDeviceCodeBin = 0x93;
+                        ret = 0x93;
                         break;
                     }
 
                 case DEV_V: // V
                     {
-                        GetDeviceCodeBin = 0x94;
+                        ret = 0x94;
                         break;
                     }
 
                 case DEV_B: // B
                     {
-                        GetDeviceCodeBin = 0xA0;
+                        ret = 0xA0;
                         break;
                     }
 
                 case DEV_D: // D
                     {
-                        GetDeviceCodeBin = 0xA8;
+                        ret = 0xA8;
                         break;
                     }
 
                 case DEV_W: // W
                     {
-                        GetDeviceCodeBin = 0xB4;
+                        ret = 0xB4;
                         break;
                     }
 
                 case DEV_TS: // TS
                     {
-                        GetDeviceCodeBin = 0xC1;
+                        ret = 0xC1;
                         break;
                     }
 
                 case DEV_TC: // TC
                     {
-                        GetDeviceCodeBin = 0xC0;
+                        ret = 0xC0;
                         break;
                     }
 
                 case DEV_TN: // TN
                     {
-                        GetDeviceCodeBin = 0xC2;
+                        ret = 0xC2;
                         break;
                     }
 
                 case DEV_SS: // SS
                     {
-                        GetDeviceCodeBin = 0xC7;
+                        ret = 0xC7;
                         break;
                     }
 
                 case DEV_SC: // SC
                     {
-                        GetDeviceCodeBin = 0xC6;
+                        ret = 0xC6;
                         break;
                     }
 
                 case DEV_SN: // SN
                     {
-                        GetDeviceCodeBin = 0xC8;
+                        ret = 0xC8;
                         break;
                     }
 
                 case DEV_CS: // CS
                     {
-                        GetDeviceCodeBin = 0xC4;
+                        ret = 0xC4;
                         break;
                     }
 
                 case DEV_CC: // CC
                     {
-                        GetDeviceCodeBin = 0xC3;
+                        ret = 0xC3;
                         break;
                     }
 
                 case DEV_CN: // CN
                     {
-                        GetDeviceCodeBin = 0xC5;
+                        ret = 0xC5;
                         break;
                     }
 
                 case DEV_SB: // SB
                     {
-                        GetDeviceCodeBin = 0xA1;
+                        ret = 0xA1;
                         break;
                     }
 
                 case DEV_SW: // SW
                     {
-                        GetDeviceCodeBin = 0xB5;
+                        ret = 0xB5;
                         break;
                     }
 
                 case DEV_S: // S
                     {
-                        GetDeviceCodeBin = 0x98;
+                        ret = 0x98;
                         break;
                     }
 
                 case DEV_DX: // DX
                     {
-                        GetDeviceCodeBin = 0xA2;
+                        ret = 0xA2;
                         break;
                     }
 
                 case DEV_DY: // DY
                     {
-                        GetDeviceCodeBin = 0xA3;
+                        ret = 0xA3;
                         break;
                     }
 
                 case DEV_Z: // Z
                     {
-                        GetDeviceCodeBin = 0xCC;
+                        ret = 0xCC;
                         break;
                     }
 
                 case DEV_R: // R
                     {
-                        GetDeviceCodeBin = 0xAF;
+                        ret = 0xAF;
                         break;
                     }
 
                 case DEV_ZR: // ZR
                     {
-                        GetDeviceCodeBin = 0xB0;
+                        ret = 0xB0;
                         break;
                     }
 
                 default:
                     {
-                        GetDeviceCodeBin = 0x0;
+                        ret = 0x0;
                         break;
                     }
             }
-            return GetDeviceCodeBin;
+            return ret;
         }
 
         public override bool IsOpened()
