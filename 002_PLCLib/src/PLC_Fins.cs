@@ -434,7 +434,7 @@ namespace PLCLib
                 {
                     sw.Stop();
                     _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                    return (int)(endCode & 0xFFFF);
+                    return endCode & 0xFFFF;
                 }
 
                 // データ部サイズチェック
@@ -596,7 +596,7 @@ namespace PLCLib
                 {
                     sw.Stop();
                     _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                    return (int)(endCode & 0xFFFF);
+                    return endCode & 0xFFFF;
                 }
 
                 devNum += count;
@@ -818,7 +818,7 @@ namespace PLCLib
                 {
                     sw.Stop();
                     _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                    return (int)(endCode & 0xFFFF);
+                    return endCode & 0xFFFF;
                 }
 
                 // データ部サイズチェック
@@ -1105,7 +1105,7 @@ namespace PLCLib
                 }
                 // Letters are made upper case so "w10.3" and "W10.03" give the same result.
                 work[0] = work[0].ToUpper();
-                switch (work[0].Substring(0, 1) ?? "")
+                switch (work[0].Substring(0, 1))
                 {
                     case "W":
                         if (fBit)
@@ -1152,7 +1152,7 @@ namespace PLCLib
                     case "T":
                         if (fBit == false)
                         {
-                            switch (work[0].Substring(1, 1) ?? "")
+                            switch (work[0].Substring(1, 1))
                             {
                                 case "N":
                                     DevTyp = DEV_WORD_T;
@@ -1181,7 +1181,7 @@ namespace PLCLib
                     case "C":
                         if (fBit == false)
                         {
-                            switch (work[0].Substring(1, 1) ?? "")
+                            switch (work[0].Substring(1, 1))
                             {
                                 case "N":
                                     DevTyp = DEV_WORD_C;
@@ -2046,7 +2046,7 @@ namespace PLCLib
             {
                 sw.Stop();
                 _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                return (int)(endCode & 0xFFFF);
+                return endCode & 0xFFFF;
             }
 
             sw.Stop();

@@ -706,7 +706,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                 devs[0] = devs[0].ToUpper();
                 // The order of tests on later letters matters. For example, "CTHC" must be matched
                 // before falling back to CTH, and "TC" before T.
-                switch (devs[0].Substring(0, 1) ?? "")
+                switch (devs[0].Substring(0, 1))
                 {
                     case "R":
                         DevTyp = DEV_R;
@@ -717,7 +717,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                         DevNum = Int32.Parse(devs[0].Substring(1, devs[0].Length - 1), System.Globalization.NumberStyles.HexNumber);
                         break;
                     case "M":
-                        if ((devs[0].Substring(1, 1) ?? "") == "R")
+                        if (devs[0].Substring(1, 1) == "R")
                         {
                             DevTyp = DEV_MR;
                             DevNum = Int32.Parse(devs[0].Substring(2, devs[0].Length - 2));
@@ -729,7 +729,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                         }
                         break;
                     case "L":
-                        if ((devs[0].Substring(1, 1) ?? "") == "R")
+                        if (devs[0].Substring(1, 1) == "R")
                         {
                             DevTyp = DEV_LR;
                             DevNum = Int32.Parse(devs[0].Substring(2, devs[0].Length - 2));
@@ -741,7 +741,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                         }
                         break;
                     case "C":
-                        switch (devs[0].Substring(1, 1) ?? "")
+                        switch (devs[0].Substring(1, 1))
                         {
                             case "R":
                                 DevTyp = DEV_CR;
@@ -763,7 +763,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                                 // After "CT", only CTH or CTC is accepted.
                                 if (devs[0].StartsWith("CTH"))
                                 {
-                                    switch (devs[0].Substring(3, 1) ?? "")
+                                    switch (devs[0].Substring(3, 1))
                                     {
                                         case "C":
                                             DevTyp = DEV_CTHC;
@@ -781,7 +781,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                                 }
                                 else if (devs[0].StartsWith("CTC"))
                                 {
-                                    switch (devs[0].Substring(3, 1) ?? "")
+                                    switch (devs[0].Substring(3, 1))
                                     {
                                         case "C":
                                             DevTyp = DEV_CTCC;
@@ -809,7 +809,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                         }
                         break;
                     case "V":
-                        switch (devs[0].Substring(1, 1) ?? "")
+                        switch (devs[0].Substring(1, 1))
                         {
                             case "B":
                                 DevTyp = DEV_VB;
@@ -824,7 +824,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                         }
                         break;
                     case "D":
-                        if ((devs[0].Substring(1, 1) ?? "") == "M")
+                        if (devs[0].Substring(1, 1) == "M")
                         {
                             DevTyp = DEV_DM;
                             DevNum = Int32.Parse(devs[0].Substring(2, devs[0].Length - 2));
@@ -836,7 +836,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                         }
                         break;
                     case "E":
-                        if ((devs[0].Substring(1, 1) ?? "") == "M")
+                        if (devs[0].Substring(1, 1) == "M")
                         {
                             DevTyp = DEV_EM;
                             DevNum = Int32.Parse(devs[0].Substring(2, devs[0].Length - 2));
@@ -847,7 +847,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                         }
                         break;
                     case "F":
-                        if ((devs[0].Substring(1, 1) ?? "") == "M")
+                        if (devs[0].Substring(1, 1) == "M")
                         {
                             DevTyp = DEV_FM;
                             DevNum = Int32.Parse(devs[0].Substring(2, devs[0].Length - 2));
@@ -858,7 +858,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                         }
                         break;
                     case "Z":
-                        if ((devs[0].Substring(1, 1) ?? "") == "F")
+                        if (devs[0].Substring(1, 1) == "F")
                         {
                             DevTyp = DEV_ZF;
                             DevNum = Int32.Parse(devs[0].Substring(2, devs[0].Length - 2));
@@ -874,7 +874,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                         DevNum = Int32.Parse(devs[0].Substring(1, devs[0].Length - 1), System.Globalization.NumberStyles.HexNumber);
                         break;
                     case "T":
-                        switch (devs[0].Substring(1, 1) ?? "")
+                        switch (devs[0].Substring(1, 1))
                         {
                             case "M":
                                 DevTyp = DEV_TM;
@@ -895,7 +895,7 @@ namespace PLCLib   //KEYENCE (HiLink)
                         }
                         break;
                     case "A":
-                        if ((devs[0].Substring(1, 1) ?? "") == "T")
+                        if (devs[0].Substring(1, 1) == "T")
                         {
                             DevTyp = DEV_AT;
                             DevNum = Int32.Parse(devs[0].Substring(2, devs[0].Length - 2));

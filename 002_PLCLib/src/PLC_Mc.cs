@@ -1670,7 +1670,7 @@ namespace PLCLib
                 // Single-letter families are matched on the first character. Two-letter families
                 // (DX, DY, TS, SD, SB, CN, ZR and so on) are resolved by the second character
                 // within the D, T, S, C and Z cases.
-                switch (s[0].Substring(0, 1) ?? "")
+                switch (s[0].Substring(0, 1))
                 {
                     case "X":
                         {
@@ -1760,7 +1760,7 @@ namespace PLCLib
                             // "DX" and "DY" are direct I/O rather than data registers. Any other
                             // second character, including a digit, means plain D with the number
                             // starting at index 1. A bare "D" throws on Substring and is rejected.
-                            switch (s[0].Substring(1, 1) ?? "")
+                            switch (s[0].Substring(1, 1))
                             {
                                 case "X":
                                     {
@@ -1795,7 +1795,7 @@ namespace PLCLib
 
                     case "T":
                         {
-                            switch (s[0].Substring(1, 1) ?? "")
+                            switch (s[0].Substring(1, 1))
                             {
                                 case "S":
                                     {
@@ -1841,7 +1841,7 @@ namespace PLCLib
 
                     case "S":
                         {
-                            switch (s[0].Substring(1, 1) ?? "")
+                            switch (s[0].Substring(1, 1))
                             {
                                 case "M":
                                     {
@@ -1923,7 +1923,7 @@ namespace PLCLib
 
                     case "C":
                         {
-                            switch (s[0].Substring(1, 1) ?? "")
+                            switch (s[0].Substring(1, 1))
                             {
                                 case "S":
                                     {
@@ -1969,7 +1969,7 @@ namespace PLCLib
 
                     case "Z":
                         {
-                            switch (s[0].Substring(1, 1) ?? "")
+                            switch (s[0].Substring(1, 1))
                             {
                                 case "R":
                                     {

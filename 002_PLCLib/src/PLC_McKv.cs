@@ -1724,7 +1724,7 @@ namespace PLCLib
                             {
                                 // The last two decimal digits of a relay number must be 00..15.
                                 // R1016 through R1099 are therefore invalid addresses.
-                                int wrkbit = (int)(DevNum % 100);
+                                int wrkbit = DevNum % 100;
                                 if (wrkbit < 0 || 15 < wrkbit)
                                 {
                                     endf = false;
@@ -1856,14 +1856,14 @@ namespace PLCLib
                     default:
                         if (p_DevTyp == DEV_R || p_DevTyp == DEV_MR || p_DevTyp == DEV_LR || p_DevTyp == DEV_CR)
                         {
-                            if (((int)(p_DevNum % 100)) == 0)
+                            if ((p_DevNum % 100) == 0)
                             {
                                 return true;
                             }
                         }
                         else
                         {
-                            if (((int)(p_DevNum & 0x0F)) == 0)
+                            if ((p_DevNum & 0x0F) == 0)
                             {
                                 return true;
                             }
@@ -2495,8 +2495,8 @@ namespace PLCLib
                     case DEV_CR:
                         // Relays carry in base 16 inside a base-100 number. Example: R1014 with
                         // offset 3 gives bit 17, which becomes R1101.
-                        wrk = (int)(DevNum / 100 * 100);
-                        wrkbit = (int)(DevNum % 100);
+                        wrk = DevNum / 100 * 100;
+                        wrkbit = DevNum % 100;
 
                         if (wrkbit < 0 || 15 < wrkbit)
                         {
@@ -2516,12 +2516,12 @@ namespace PLCLib
                             wrk -= 100;
                             wrkbit += 16;
                         }
-                        nm = (int)(wrk + wrkbit);
+                        nm = wrk + wrkbit;
                         break;
                     default:
                         // Other bit devices such as B, T and C use a flat numbering, so the offset
                         // simply adds. Word devices add it in words.
-                        nm = (int)(DevNum + Offset);
+                        nm = DevNum + Offset;
                         break;
                 }
 
@@ -2581,7 +2581,7 @@ namespace PLCLib
                 wrkbit += 16;
             }
 
-            nm = (int)(wrk + DevNum);
+            nm = wrk + DevNum;
 
             if (nm < 0)
             {

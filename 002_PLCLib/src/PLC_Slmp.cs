@@ -340,7 +340,7 @@ namespace PLCLib
                     {
                         sw.Stop();
                         _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                        return (int)(EndCode & 0xFFFF);
+                        return EndCode & 0xFFFF;
                     }
                     // Each word takes 4 hex characters. A reply that is shorter than the chunk
                     // requested is rejected before data is indexed past its end.
@@ -420,7 +420,7 @@ namespace PLCLib
                     {
                         sw.Stop();
                         _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                        return (int)(EndCode & 0xFFFF);
+                        return EndCode & 0xFFFF;
                     }
                     // Each word takes 2 bytes in binary, so a chunk of TmpLen words needs at least
                     // TmpLen*2 data bytes.
@@ -557,7 +557,7 @@ namespace PLCLib
                     {
                         sw.Stop();
                         _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                        return (int)(EndCode & 0xFFFF);
+                        return EndCode & 0xFFFF;
                     }
 
                     if( DevType.fWordDev )
@@ -624,7 +624,7 @@ namespace PLCLib
                     {
                         sw.Stop();
                         _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                        return (int)(EndCode & 0xFFFF);
+                        return EndCode & 0xFFFF;
                     }
 
                     if( DevType.fWordDev )
@@ -926,7 +926,7 @@ namespace PLCLib
                     {
                         sw.Stop();
                         _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                        return (int)(EndCode & 0xFFFF);
+                        return EndCode & 0xFFFF;
                     }
                     if (TmpLen > (ResLen / 4))
                     {
@@ -999,7 +999,7 @@ namespace PLCLib
                     {
                         sw.Stop();
                         _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                        return (int)(EndCode & 0xFFFF);
+                        return EndCode & 0xFFFF;
                     }
                     if (TmpLen > (ResLen / 2))
                     {
@@ -1126,7 +1126,7 @@ namespace PLCLib
                     {
                         sw.Stop();
                         _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                        return (int)(EndCode & 0xFFFF);
+                        return EndCode & 0xFFFF;
                     }
 
                     size -= TmpLen;
@@ -1186,7 +1186,7 @@ namespace PLCLib
                     {
                         sw.Stop();
                         _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                        return (int)(EndCode & 0xFFFF);
+                        return EndCode & 0xFFFF;
                     }
 
                     size -= TmpLen;
@@ -1796,7 +1796,7 @@ namespace PLCLib
                         }
                         break;
                     case "D":
-                        switch (list[0].Substring(1, 1) ?? "")
+                        switch (list[0].Substring(1, 1))
                         {
                             case "X":
                                 DevTyp = DEV_DX;
@@ -1815,7 +1815,7 @@ namespace PLCLib
                     // A bare "T" followed by digits is taken as TS. For example, "T5" gives TS5.
                     // LT, LST, ST and C follow the same rule and default to their contact type.
                     case "T":
-                        switch (list[0].Substring(1, 1) ?? "")
+                        switch (list[0].Substring(1, 1))
                         {
                             case "S":
                                 DevTyp = DEV_TS;
@@ -1836,10 +1836,10 @@ namespace PLCLib
                         }
                         break;
                     case "L":
-                        switch (list[0].Substring(1, 1) ?? "")
+                        switch (list[0].Substring(1, 1))
                         {
                             case "T":
-                                switch (list[0].Substring(2, 1) ?? "")
+                                switch (list[0].Substring(2, 1))
                                 {
                                     case "S":
                                         DevTyp = DEV_LTS;
@@ -1861,9 +1861,9 @@ namespace PLCLib
                                 break;
                             // "LS" must continue with "T". Anything else is rejected.
                             case "S":
-                                if ((list[0].Substring(2, 1) ?? "") == "T")
+                                if (list[0].Substring(2, 1) == "T")
                                 {
-                                    switch (list[0].Substring(3, 1) ?? "")
+                                    switch (list[0].Substring(3, 1))
                                     {
                                         case "S":
                                             DevTyp = DEV_LSTS;
@@ -1889,7 +1889,7 @@ namespace PLCLib
                                 }
                                 break;
                             case "C":
-                                switch (list[0].Substring(2, 1) ?? "")
+                                switch (list[0].Substring(2, 1))
                                 {
                                     case "S":
                                         DevTyp = DEV_LCS;
@@ -1920,7 +1920,7 @@ namespace PLCLib
                         }
                         break;
                     case "S":
-                        switch (list[0].Substring(1, 1) ?? "")
+                        switch (list[0].Substring(1, 1))
                         {
                             case "M":
                                 DevTyp = DEV_SM;
@@ -1951,7 +1951,7 @@ namespace PLCLib
                                 DevNum = int.Parse(list[0].Substring(2, list[0].Length - 2), NumberStyles.HexNumber);
                                 break;
                             case "T":
-                                switch (list[0].Substring(2, 1) ?? "")
+                                switch (list[0].Substring(2, 1))
                                 {
                                     case "S":
                                         DevTyp = DEV_STS;
@@ -1978,7 +1978,7 @@ namespace PLCLib
                         }
                         break;
                     case "C":
-                        switch (list[0].Substring(1, 1) ?? "")
+                        switch (list[0].Substring(1, 1))
                         {
                             case "S":
                                 DevTyp = DEV_CS;
@@ -1999,7 +1999,7 @@ namespace PLCLib
                         }
                         break;
                     case "Z":
-                        switch (list[0].Substring(1, 1) ?? "")
+                        switch (list[0].Substring(1, 1))
                         {
                             case "R":
                                 DevTyp = DEV_ZR;
@@ -2677,7 +2677,7 @@ namespace PLCLib
                 {
                     sw.Stop();
                     _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                    return (int)(EndCode & 0xFFFF);
+                    return EndCode & 0xFFFF;
                 }
             }
             else
@@ -2723,7 +2723,7 @@ namespace PLCLib
                 {
                     sw.Stop();
                     _ComInfo.Elapsed = sw.ElapsedMilliseconds;
-                    return (int)(EndCode & 0xFFFF);
+                    return EndCode & 0xFFFF;
                 }
             }
 
