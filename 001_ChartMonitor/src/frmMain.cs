@@ -708,7 +708,7 @@ namespace ChartMonitor {
       Int32 Trig = 0;
       Int32 iRet;
 
-			String DiectoryPath = Path.Combine(Application.StartupPath, LOGDATA_DIR);
+			String DirectoryPath = Path.Combine(Application.StartupPath, LOGDATA_DIR);
 			String FileName = "";
 
       if(_DevInfo == null) {
@@ -821,7 +821,7 @@ namespace ChartMonitor {
                 _Logging.StartTime = BeforeTime;
                 _GrpInfo.Count = 0;
                 FileName = BeforeTime.ToString("yyyyMMdd_HHmmss");
-                _Logging.Path = Path.Combine(DiectoryPath, FileName + ".csv");
+                _Logging.Path = Path.Combine(DirectoryPath, FileName + ".csv");
                 RecCount = 0;
               }
               _Logging.fRunLog = true;
@@ -865,7 +865,7 @@ namespace ChartMonitor {
             // path does not exist yet.
             if(RecCount >= _DevInfo.MaxRecordCount) {
               FileCount++;
-              _Logging.Path = Path.Combine(DiectoryPath, FileName + "_" + FileCount.ToString() + ".csv");
+              _Logging.Path = Path.Combine(DirectoryPath, FileName + "_" + FileCount.ToString() + ".csv");
             }
           }
 
