@@ -535,7 +535,7 @@ namespace PLCLib
                     }
                     // Text length is 24 characters of fixed fields plus 4 per word. Example: 960
                     // words give 24+3840 = 3864.
-                    SetSendBufForDataInfoAsc(idx, (short)(24 + (short)(retsiz * 4)), false);
+                    SetSendBufForDataInfoAsc(idx, (short)(24 + (retsiz * 4)), false);
 
                     i = cmdsiz;
                     i = SetSendBufForDeviceInfoAsc(i, p_DevTyp, p_DevNum, p_DevPrm.fHex);
@@ -947,7 +947,7 @@ namespace PLCLib
                     }
                     // Text length is 16 characters of fixed fields plus 8 per device. Example: 192
                     // devices give 1552.
-                    SetSendBufForDataInfoAsc(idx, (short)(16 + (short)(num * 8)), false);
+                    SetSendBufForDataInfoAsc(idx, (short)(16 + (num * 8)), false);
 
                     i = cmdsiz;
                     // The word count and double-word count go out as 2-character byte fields. The
@@ -1164,7 +1164,7 @@ namespace PLCLib
                     }
                     // Text length is 16 characters plus 12 per entry, each being an 8-character
                     // address and 4 data characters. Example: 160 entries give 1936.
-                    SetSendBufForDataInfoAsc(idx, (short)(16 + (short)(num * 12)), false);
+                    SetSendBufForDataInfoAsc(idx, (short)(16 + (num * 12)), false);
 
                     i = cmdsiz;
                     i = SetSendBufForDataInfoAsc(i, (short)num, true);
@@ -1505,9 +1505,9 @@ namespace PLCLib
             int bend;
             bool endf;
 
-            DevTyp = (int)0;
-            DevNum = (int)0;
-            BitNum = (int)0;
+            DevTyp = 0;
+            DevNum = 0;
+            BitNum = 0;
 
             try
             {
@@ -1518,11 +1518,11 @@ namespace PLCLib
                 // is rejected.
                 if (numdev == 1)
                 {
-                    bend = (int)(0);
+                    bend = 0;
                 }
                 else if (numdev == 2)
                 {
-                    bend = (int)(1);
+                    bend = 1;
                 }
                 else
                 {
@@ -1536,39 +1536,39 @@ namespace PLCLib
                 switch (p_Dev[0].Substring(0, 1))
                 {
                     case "R":
-                        DevTyp = (int)(0);
-                        DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1)));
+                        DevTyp = DEV_R;
+                        DevNum = Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1));
                         break;
                     case "B":
-                        DevTyp = (int)(1);
+                        DevTyp = DEV_B;
                         // Link relay and link register numbers are hexadecimal, so "B1F" is 31.
                         // Every other prefix is parsed as decimal.
-                        DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1), System.Globalization.NumberStyles.HexNumber));
+                        DevNum = Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1), System.Globalization.NumberStyles.HexNumber);
                         break;
                     case "M":
                         // The "M" and "MR" prefixes map to the same type. Here "M100" equals
                         // "MR100", and the same holds for "L"/"LR" and "D"/"DM" below.
                         if (p_Dev[0].Substring(1, 1) == "R")
                         {
-                            DevTyp = (int)(2);
-                            DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2)));
+                            DevTyp = DEV_MR;
+                            DevNum = Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2));
                         }
                         else
                         {
-                            DevTyp = (int)(2);
-                            DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1)));
+                            DevTyp = DEV_MR;
+                            DevNum = Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1));
                         }
                         break;
                     case "L":
                         if (p_Dev[0].Substring(1, 1) == "R")
                         {
-                            DevTyp = (int)(3);
-                            DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2)));
+                            DevTyp = DEV_LR;
+                            DevNum = Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2));
                         }
                         else
                         {
-                            DevTyp = (int)(3);
-                            DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1)));
+                            DevTyp = DEV_LR;
+                            DevNum = Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1));
                         }
                         break;
                     case "C":
@@ -1577,40 +1577,40 @@ namespace PLCLib
                         switch (p_Dev[0].Substring(1, 1))
                         {
                             case "R":
-                                DevTyp = (int)(4);
-                                DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2)));
+                                DevTyp = DEV_CR;
+                                DevNum = Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2));
                                 break;
                             case "M":
-                                DevTyp = (int)(26);
-                                DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2)));
+                                DevTyp = DEV_CM;
+                                DevNum = Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2));
                                 break;
                             case "C":
-                                DevTyp = (int)(17);
-                                DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2)));
+                                DevTyp = DEV_CC;
+                                DevNum = Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2));
                                 break;
                             default:
-                                DevTyp = (int)(16);
-                                DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1)));
+                                DevTyp = DEV_C;
+                                DevNum = Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1));
                                 break;
                         }
                         break;
                     case "D":
                         if (p_Dev[0].Substring(1, 1) == "M")
                         {
-                            DevTyp = (int)(6);
-                            DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2)));
+                            DevTyp = DEV_DM;
+                            DevNum = Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2));
                         }
                         else
                         {
-                            DevTyp = (int)(6);
-                            DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1)));
+                            DevTyp = DEV_DM;
+                            DevNum = Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1));
                         }
                         break;
                     case "E":
                         if (p_Dev[0].Substring(1, 1) == "M")
                         {
-                            DevTyp = (int)(7);
-                            DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2)));
+                            DevTyp = DEV_EM;
+                            DevNum = Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2));
                         }
                         else
                         {
@@ -1621,8 +1621,8 @@ namespace PLCLib
                     case "F":
                         if (p_Dev[0].Substring(1, 1) == "M")
                         {
-                            DevTyp = (int)(8);
-                            DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2)));
+                            DevTyp = DEV_FM;
+                            DevNum = Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2));
                         }
                         else
                         {
@@ -1633,8 +1633,8 @@ namespace PLCLib
                     case "Z":
                         if (p_Dev[0].Substring(1, 1) == "F")
                         {
-                            DevTyp = (int)(9);
-                            DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2)));
+                            DevTyp = DEV_ZF;
+                            DevNum = Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2));
                         }
                         else
                         {
@@ -1643,26 +1643,26 @@ namespace PLCLib
                         }
                         break;
                     case "W":
-                        DevTyp = (int)(10);
-                        DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1), System.Globalization.NumberStyles.HexNumber));
+                        DevTyp = DEV_W;
+                        DevNum = Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1), System.Globalization.NumberStyles.HexNumber);
                         break;
                     case "T":
                         if (p_Dev[0].Substring(1, 1) == "C")
                         {
-                            DevTyp = (int)(14);
-                            DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2)));
+                            DevTyp = DEV_TC;
+                            DevNum = Int32.Parse(p_Dev[0].Substring(2, p_Dev[0].Length - 2));
                         }
                         else
                         {
-                            DevTyp = (int)(13);
-                            DevNum = (Int32)(Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1)));
+                            DevTyp = DEV_T;
+                            DevNum = Int32.Parse(p_Dev[0].Substring(1, p_Dev[0].Length - 1));
                         }
                         break;
                     // A name made only of digits is treated as an internal relay. Leading digits
                     // such as "1000" mean R1000.
                     default:
-                        DevTyp = (int)(0);
-                        DevNum = (Int32)(Int32.Parse(p_Dev[0]));
+                        DevTyp = DEV_R;
+                        DevNum = Int32.Parse(p_Dev[0]);
                         break;
                 }
 
@@ -1673,7 +1673,7 @@ namespace PLCLib
                     goto EndFunction;
                 }
 
-                if (0 <= DevTyp && DevTyp <= 26)
+                if (MIN_DEV <= DevTyp && DevTyp <= MAX_DEV)
                 {
                     switch (DevTyp)
                     {
@@ -1686,7 +1686,7 @@ namespace PLCLib
                                 endf = false;
                                 goto EndFunction;
                             }
-                            BitNum = (int)(-1);
+                            BitNum = -1;
                             endf = true;
                             goto EndFunction;
                         case DEV_DM:
@@ -1699,7 +1699,7 @@ namespace PLCLib
                             // access, which the rest of the class tests for.
                             if (bend == 1)
                             {
-                                BitNum = (Int32)(Int32.Parse(p_Dev[1]));
+                                BitNum = Int32.Parse(p_Dev[1]);
                                 if (BitNum < 0 || 15 < BitNum)
                                 {
                                     endf = false;
@@ -1708,7 +1708,7 @@ namespace PLCLib
                             }
                             else
                             {
-                                BitNum = (int)(-1);
+                                BitNum = -1;
                             }
                             endf = true;
                             goto EndFunction;
@@ -1733,10 +1733,10 @@ namespace PLCLib
                                 if (fCom)
                                 {
                                     // Example: R1203 becomes 12*16+3 = 195 when fCom is set.
-                                    DevNum = (int)(((DevNum / 100) * 16) + wrkbit);
+                                    DevNum = ((DevNum / 100) * 16) + wrkbit;
                                 }
                             }
-                            BitNum = (int)(-1);
+                            BitNum = -1;
                             endf = true;
                             goto EndFunction;
                     }
@@ -2532,35 +2532,35 @@ namespace PLCLib
 
                 switch (DevTyp)
                 {
-                    case 0:
+                    case DEV_R:
                         return ("R" + nm.ToString("D5"));
-                    case 1:
+                    case DEV_B:
                         return ("B" + nm.ToString("X4"));
-                    case 2:
+                    case DEV_MR:
                         return ("MR" + nm.ToString("D5"));
-                    case 3:
+                    case DEV_LR:
                         return ("LR" + nm.ToString("D5"));
-                    case 4:
+                    case DEV_CR:
                         return ("CR" + nm.ToString("D4"));
-                    case 6:
+                    case DEV_DM:
                         return ("DM" + nm.ToString("D5"));
-                    case 7:
+                    case DEV_EM:
                         return ("EM" + nm.ToString("D5"));
-                    case 8:
+                    case DEV_FM:
                         return ("FM" + nm.ToString("D5"));
-                    case 9:
+                    case DEV_ZF:
                         return ("ZF" + nm.ToString("D5"));
-                    case 10:
+                    case DEV_W:
                         return ("W" + nm.ToString("X4"));
-                    case 13:
+                    case DEV_T:
                         return ("T" + nm.ToString("D4"));
-                    case 14:
+                    case DEV_TC:
                         return ("TC" + nm.ToString("D4"));
-                    case 16:
+                    case DEV_C:
                         return ("C" + nm.ToString("D4"));
-                    case 17:
+                    case DEV_CC:
                         return ("CC" + nm.ToString("D4"));
-                    case 26:
+                    case DEV_CM:
                         return ("CM" + nm.ToString("D4"));
                     default:
                         break;
@@ -2570,8 +2570,8 @@ namespace PLCLib
 
             // For a word-memory bit the offset is counted in bits across words. Example: DM10.14
             // with offset 3 gives bit 17, which is DM11.1.
-            wrk = (int)((BitNum + Offset) / 16);
-            wrkbit = (int)((BitNum + Offset) % 16);
+            wrk = (BitNum + Offset) / 16;
+            wrkbit = (BitNum + Offset) % 16;
 
             // C# % keeps the sign of the dividend, so a negative remainder is folded back into
             // 0..15 with a borrow. Example: bit 0 with offset -1 gives the previous word, bit 15.
@@ -2592,17 +2592,17 @@ namespace PLCLib
             // yields an empty string.
             switch (DevTyp)
             {
-                case 6:
+                case DEV_DM:
                     return ("DM" + nm.ToString("D5") + "." + wrkbit.ToString());
-                case 7:
+                case DEV_EM:
                     return ("EM" + nm.ToString("D5") + "." + wrkbit.ToString());
-                case 8:
+                case DEV_FM:
                     return ("FM" + nm.ToString("D5") + "." + wrkbit.ToString());
-                case 9:
+                case DEV_ZF:
                     return ("ZF" + nm.ToString("D5") + "." + wrkbit.ToString());
-                case 10:
+                case DEV_W:
                     return ("W" + nm.ToString("X4") + "." + wrkbit.ToString());
-                case 26:
+                case DEV_CM:
                     return ("CM" + nm.ToString("D4") + "." + wrkbit.ToString());
                 default:
                     break;
@@ -2624,49 +2624,49 @@ namespace PLCLib
             string ret = "";
             switch (DevTyp)
             {
-                case 0:
+                case DEV_R:
                     ret = "X*";
                     break;
-                case 1:
+                case DEV_B:
                     ret = "B*";
                     break;
-                case 2:
+                case DEV_MR:
                     ret = "M*";
                     break;
-                case 3:
+                case DEV_LR:
                     ret = "L*";
                     break;
-                case 4:
+                case DEV_CR:
                     ret = "SM";
                     break;
-                case 26:
+                case DEV_CM:
                     ret = "SD";
                     break;
-                case 6:
+                case DEV_DM:
                     ret = "D*";
                     break;
-                case 7:
+                case DEV_EM:
                     ret = "D*";
                     break;
-                case 8:
+                case DEV_FM:
                     ret = "R*";
                     break;
-                case 9:
+                case DEV_ZF:
                     ret = "ZR";
                     break;
-                case 10:
+                case DEV_W:
                     ret = "W*";
                     break;
-                case 13:
+                case DEV_T:
                     ret = "TS";
                     break;
-                case 14:
+                case DEV_TC:
                     ret = "TN";
                     break;
-                case 16:
+                case DEV_C:
                     ret = "CS";
                     break;
-                case 17:
+                case DEV_CC:
                     ret = "CN";
                     break;
                 default:
@@ -2687,49 +2687,49 @@ namespace PLCLib
             Byte ret;
             switch (DevTyp)
             {
-                case 0:
+                case DEV_R:
                     ret = 0x9C;
                     break;
-                case 1:
+                case DEV_B:
                     ret = 0xA0;
                     break;
-                case 2:
+                case DEV_MR:
                     ret = 0x90;
                     break;
-                case 3:
+                case DEV_LR:
                     ret = 0x92;
                     break;
-                case 4:
+                case DEV_CR:
                     ret = 0x91;
                     break;
-                case 26:
+                case DEV_CM:
                     ret = 0xA9;
                     break;
-                case 6:
+                case DEV_DM:
                     ret = 0xA8;
                     break;
-                case 7:
+                case DEV_EM:
                     ret = 0xA8;
                     break;
-                case 8:
+                case DEV_FM:
                     ret = 0xAF;
                     break;
-                case 9:
+                case DEV_ZF:
                     ret = 0xB0;
                     break;
-                case 10:
+                case DEV_W:
                     ret = 0xB4;
                     break;
-                case 13:
+                case DEV_T:
                     ret = 0xC1;
                     break;
-                case 14:
+                case DEV_TC:
                     ret = 0xC2;
                     break;
-                case 16:
+                case DEV_C:
                     ret = 0xC4;
                     break;
-                case 17:
+                case DEV_CC:
                     ret = 0xC5;
                     break;
                 default:

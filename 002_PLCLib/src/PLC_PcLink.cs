@@ -196,10 +196,10 @@ namespace PLCLib
             if (size < 1 || data.Length < size) { return RET_INVALID_ARGUMENT; }
             type = JudgeDeviceType(DevTyp, DevNum, BitNum);
             if (! type.fWordOK) { return RET_DEVICE_CODE_ERROR; }
-            if (DevTyp < 0 || DevTyp > MAX_DEV) { return RET_DEVICE_CODE_ERROR; }
+            if (DevTyp < MIN_DEV || DevTyp > MAX_DEV) { return RET_DEVICE_CODE_ERROR; }
             // X and Y use the unit/slot/point numbering, so advancing to the next chunk must go
             // through CalcXYOffset rather than simple addition.
-            if (DevTyp == 0 || DevTyp == 1) { isXY = true; }
+            if (DevTyp == DEV_X || DevTyp == DEV_Y) { isXY = true; }
             else { isXY = false; }
 
             if(IsAscii)
@@ -341,11 +341,11 @@ namespace PLCLib
             if (size < 1 || data.Length < size) { return RET_INVALID_ARGUMENT; }
             type = JudgeDeviceType(DevTyp, DevNum, BitNum);
             if (!type.fWordOK) { return RET_DEVICE_CODE_ERROR; }
-            if (DevTyp < 0 || DevTyp > MAX_DEV) { return RET_DEVICE_CODE_ERROR; }
+            if (DevTyp < MIN_DEV || DevTyp > MAX_DEV) { return RET_DEVICE_CODE_ERROR; }
             // X cannot be written, since it is rejected here and in every bit operation. Y still
             // counts as an X/Y address when advancing.
             if (DevTyp == DEV_X) { return RET_DEVICE_CODE_ERROR; }
-            if (DevTyp == 0 || DevTyp == 1) { isXY = true; }
+            if (DevTyp == DEV_X || DevTyp == DEV_Y) { isXY = true; }
             else { isXY = false; }
 
             if (IsAscii)
@@ -619,7 +619,7 @@ namespace PLCLib
                 if (!SeparateDevice(DeviceList[k], out DevTyp[k], out DevNum[k], out BitNum[k])) { return RET_INVALID_ARGUMENT; }
                 type[k] = JudgeDeviceType(DevTyp[k], DevNum[k], BitNum[k]);
                 if (!type[k].fWordOK) { return RET_DEVICE_CODE_ERROR; }
-                if (DevTyp[k] < 0 || DevTyp[k] > MAX_DEV) { return RET_DEVICE_CODE_ERROR; }
+                if (DevTyp[k] < MIN_DEV || DevTyp[k] > MAX_DEV) { return RET_DEVICE_CODE_ERROR; }
             }
 
             // 送受信
@@ -731,7 +731,7 @@ namespace PLCLib
                 if (!SeparateDevice(DeviceList[k], out DevTyp[k], out DevNum[k], out BitNum[k])) { return RET_INVALID_ARGUMENT; }
                 type[k] = JudgeDeviceType(DevTyp[k], DevNum[k], BitNum[k]);
                 if (!type[k].fWordOK) { return RET_DEVICE_CODE_ERROR; }
-                if (DevTyp[k] < 0 || DevTyp[k] > MAX_DEV) { return RET_DEVICE_CODE_ERROR; }
+                if (DevTyp[k] < MIN_DEV || DevTyp[k] > MAX_DEV) { return RET_DEVICE_CODE_ERROR; }
             }
 
             i = 0; j = 0;
@@ -1582,7 +1582,7 @@ namespace PLCLib
 
             if(! SeparateDevice (Device, out DevTyp, out DevNum, out BitNum)) { return RET_INVALID_ARGUMENT; }
             if (! JudgeDeviceType(DevTyp, DevNum, BitNum).fBitDev) { return RET_DEVICE_CODE_ERROR; }
-            if (DevTyp < 0 || DevTyp > MAX_DEV) { return RET_DEVICE_CODE_ERROR; }
+            if (DevTyp < MIN_DEV || DevTyp > MAX_DEV) { return RET_DEVICE_CODE_ERROR; }
             if (DevTyp == DEV_X || DevTyp == DEV_TU || DevTyp == DEV_CU) { return RET_DEVICE_CODE_ERROR; }
 
             if (IsAscii)
