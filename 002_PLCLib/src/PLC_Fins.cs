@@ -655,7 +655,7 @@ namespace PLCLib
             }
             // Only bit addresses such as W10.03 can be toggled; timer and counter flags are turned
             // away.
-            if ((devTyp < 0) || (devTyp > MAX_DEV_BIT)
+            if ((devTyp < MIN_DEV_BIT) || (devTyp > MAX_DEV_BIT)
                 || ((devTyp == DEV_BIT_T) || (devTyp == DEV_BIT_C)))
             {
                 return RET_DEVICE_CODE_ERROR;
@@ -1984,7 +1984,7 @@ namespace PLCLib
             }
             // Timer and counter flags are refused even though they are bit types, so only
             // addressed bits are written.
-            if ((devTyp < 0) || (devTyp > MAX_DEV_BIT) || (devTyp == DEV_BIT_T) || (devTyp == DEV_BIT_C))
+            if ((devTyp < MIN_DEV_BIT) || (devTyp > MAX_DEV_BIT) || (devTyp == DEV_BIT_T) || (devTyp == DEV_BIT_C))
             {
                 return RET_DEVICE_CODE_ERROR;
             }
@@ -2223,7 +2223,7 @@ namespace PLCLib
             byte code;
 
             // Values below 100 are bit types and get bit area codes; 100 and up get word codes.
-            if (DevTyp < 100)
+            if (DevTyp < DEV_WORD_IO)
             {
                 switch (DevTyp)
                 {

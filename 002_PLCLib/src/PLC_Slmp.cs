@@ -281,8 +281,8 @@ namespace PLCLib
 
             DevType = JudgeDeviceType(DevTyp, DevNum, BitNum);
             // JudgeDeviceType sets fWordOK for every device type, so in practice this check only
-            // rejects codes outside 0..MAX_DEV.
-            if( !DevType.fWordOK || (0 > DevTyp || MAX_DEV < DevTyp))
+            // rejects codes outside MIN_DEV..MAX_DEV.
+            if( !DevType.fWordOK || (MIN_DEV > DevTyp || MAX_DEV < DevTyp))
             {
                 return RET_DEVICE_CODE_ERROR;
             }
@@ -493,7 +493,7 @@ namespace PLCLib
             }
 
             DevType = JudgeDeviceType(DevTyp, DevNum, BitNum);
-            if( !DevType.fWordOK || (0 > DevTyp || MAX_DEV < DevTyp) )
+            if( !DevType.fWordOK || (MIN_DEV > DevTyp || MAX_DEV < DevTyp) )
             {
                 return RET_DEVICE_CODE_ERROR;
             }
@@ -862,7 +862,7 @@ namespace PLCLib
                     return RET_INVALID_ARGUMENT;
                 }
                 DevType[i] = JudgeDeviceType(DevTyp[i], DevNum[i], BitNum[i]);
-                if( !DevType[i].fWordOK || (0 > DevTyp[i] || MAX_DEV < DevTyp[i]) )
+                if( !DevType[i].fWordOK || (MIN_DEV > DevTyp[i] || MAX_DEV < DevTyp[i]) )
                 {
                     return RET_DEVICE_CODE_ERROR;
                 }
@@ -1064,7 +1064,7 @@ namespace PLCLib
                     return RET_INVALID_ARGUMENT;
                 }
                 DevType[i] = JudgeDeviceType(DevTyp[i], DevNum[i], BitNum[i]);
-                if (!DevType[i].fWordOK || (0 > DevTyp[i] || MAX_DEV < DevTyp[i]))
+                if (!DevType[i].fWordOK || (MIN_DEV > DevTyp[i] || MAX_DEV < DevTyp[i]))
                 {
                     return RET_DEVICE_CODE_ERROR;
                 }
@@ -2630,7 +2630,7 @@ namespace PLCLib
                 return RET_INVALID_ARGUMENT;
             }
             DevType = JudgeDeviceType(DevTyp, DevNum, BitNum);
-            if( !DevType.fBitDev || 0 > DevTyp || MAX_DEV < DevTyp || DEV_TS <= DevTyp && DevTyp <= DEV_LCC )
+            if( !DevType.fBitDev || MIN_DEV > DevTyp || MAX_DEV < DevTyp || DEV_TS <= DevTyp && DevTyp <= DEV_LCC )
             {
                 return RET_DEVICE_CODE_ERROR;
             }
