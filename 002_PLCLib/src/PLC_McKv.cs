@@ -2426,11 +2426,11 @@ namespace PLCLib
                 if (fset)
                 {
                     // In binary bit writes the value sits in the high nibble, so 0x10 means on.
-                    _ComInfo.Bufs[siz] = (Byte)0x10;  // 1のデータ
+                    _ComInfo.Bufs[siz] = 0x10;  // 1のデータ
                 }
                 else
                 {
-                    _ComInfo.Bufs[siz] = (Byte)0x00;
+                    _ComInfo.Bufs[siz] = 0x00;
                 }
                 siz++;
 

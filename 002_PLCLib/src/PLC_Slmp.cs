@@ -894,7 +894,7 @@ namespace PLCLib
                     // The word-access count is sent as 2 hex characters, and the double-word count
                     // after it is always 0.
                     BufIdx = SetSendBufForDataInfoAsc(BufIdx, (short)TmpLen, true);
-                    BufIdx = SetSendBufForDataInfoAsc(BufIdx, (short)0, true);
+                    BufIdx = SetSendBufForDataInfoAsc(BufIdx, 0, true);
 
                     for (i = 0; i < TmpLen; i++)
                     {
@@ -1092,7 +1092,7 @@ namespace PLCLib
                     SetSendBufForDataInfoAsc(DataLenIdx, (short)(16 + (TmpLen * 16)));
                     BufIdx = Idx;
                     BufIdx = SetSendBufForDataInfoAsc(BufIdx, (short)TmpLen, true);
-                    BufIdx = SetSendBufForDataInfoAsc(BufIdx, (short)0, true);
+                    BufIdx = SetSendBufForDataInfoAsc(BufIdx, 0, true);
 
                     for (i = 0; i < TmpLen; i++)
                     {
@@ -2691,7 +2691,7 @@ namespace PLCLib
                 // One point is packed into a byte. On is sent as 0x10 and off as 0x00.
                 if( fset )
                 {
-                    _ComInfo.Bufs[Idx] = (byte)0x10;
+                    _ComInfo.Bufs[Idx] = 0x10;
                 }
                 else
                 {
