@@ -364,8 +364,6 @@ namespace ChartMonitor
 			// after sorting, so the order of these steps matters.
 			List<string> lst = new List<string>();
 			string dev;
-			int ix;
-			int i;
 			
 			//----------------------------------------------
 			// デバイスリストの作成

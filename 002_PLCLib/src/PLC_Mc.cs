@@ -1077,8 +1077,6 @@ namespace PLCLib
             int NumIdx = -1;
             int DataLenIdx;
             int RecvLen;
-            int ResIdx;
-            int ResLen;
             short EndCode;
             int ret;
             int TmpPtr = 0;
@@ -1117,8 +1115,6 @@ namespace PLCLib
 
             NumIdx = MakeHeaderAndCommandData(0x1402, 0x0000, 0x0000, out DataLenIdx);
 
-            ResIdx = 0;
-            ResLen = 0;
             ret = 0;
 
             if (IsAscii)

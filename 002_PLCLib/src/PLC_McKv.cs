@@ -247,7 +247,7 @@ namespace PLCLib
             int datalen;
             System.Diagnostics.Stopwatch Stopwatch;
             int i, j, k;
-            int x, y, z;
+            int x, z;
 
             // fCom true gives relay numbers as flat bit indexes. That matters because the address
             // is advanced by 16 per word below.
@@ -488,7 +488,7 @@ namespace PLCLib
             int endi;
             int datalen;
             System.Diagnostics.Stopwatch Stopwatch;
-            int i, j;
+            int i;
             int datai;
             int x, y, z;
 
